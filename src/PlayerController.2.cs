@@ -22,123 +22,123 @@ public partial class PlayerController : MonoBehaviour {
                         // If several rules are met in one call, each overwrites the panel text and
                         // image, so only the highest index stays visible and becomes the last
                         // skin.
-                        showAchivementPannel(1, LocalizationManager.GetInstance.ask("Play5Games"));
+                        showAchivementPannel(1, LocalizationManager.GetInstance.GetText("Play5Games"));
                         SaveData.GetInstance().SetFiveGamesPlayed();
                         SaveData.GetInstance().UnlockSkin(1);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(1);
+                        SaveData.GetInstance().MarkNewSkin(1);
                     }
                 }else if(i == 2) {
                     if(SaveData.GetInstance().GetGamesNum() >= 25){
-                        showAchivementPannel(2, LocalizationManager.GetInstance.ask("Play25Games"));
+                        showAchivementPannel(2, LocalizationManager.GetInstance.GetText("Play25Games"));
                         SaveData.GetInstance().SetTwentyFiveGamesPlayed();
                         SaveData.GetInstance().UnlockSkin(2);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(2);
+                        SaveData.GetInstance().MarkNewSkin(2);
                     }
                 }else if(i == 3) {
                     if(SaveData.GetInstance().GetBestScore() >= 1000f){
-                        showAchivementPannel(3, LocalizationManager.GetInstance.ask("Get1000Scores"));
+                        showAchivementPannel(3, LocalizationManager.GetInstance.GetText("Get1000Scores"));
                         SaveData.GetInstance().SetThousandScoreReached();
                         SaveData.GetInstance().UnlockSkin(3);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(3);
+                        SaveData.GetInstance().MarkNewSkin(3);
                     }
                 }else if(i == 4) {
                     if(SaveData.GetInstance().GetFireSpeed() >= 50f){
-                        showAchivementPannel(4, LocalizationManager.GetInstance.ask("UpGradeFireSpeedTo50"));
+                        showAchivementPannel(4, LocalizationManager.GetInstance.GetText("UpGradeFireSpeedTo50"));
                         SaveData.GetInstance().SetFiftyBpsReached();
                         SaveData.GetInstance().UnlockSkin(4);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(4);
+                        SaveData.GetInstance().MarkNewSkin(4);
                     }
                 }else if(i == 5) {
                     if(SaveData.GetInstance().GetFirePower() >= 300f){
-                        showAchivementPannel(5, LocalizationManager.GetInstance.ask("UpgradeFirePowerTo300"));
+                        showAchivementPannel(5, LocalizationManager.GetInstance.GetText("UpgradeFirePowerTo300"));
                         SaveData.GetInstance().SetPower300Reached();
                         SaveData.GetInstance().UnlockSkin(5);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(5);
+                        SaveData.GetInstance().MarkNewSkin(5);
                     }
                 }else if(i == 6) {
-                    if(SaveData.GetInstance().GetBallBlasted() >= 1000f){
-                        showAchivementPannel(6, LocalizationManager.GetInstance.ask("Blast1000Balls"));
+                    if(SaveData.GetInstance().GetBlastBallNum() >= 1000f){
+                        showAchivementPannel(6, LocalizationManager.GetInstance.GetText("Blast1000Balls"));
                         SaveData.GetInstance().SetBallsBlast1000();
                         SaveData.GetInstance().UnlockSkin(6);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(6);
+                        SaveData.GetInstance().MarkNewSkin(6);
                     }
                 }else if(i == 7) {
                     if(SaveData.GetInstance().GetCoinsRate() >= 500f){
-                        showAchivementPannel(7, LocalizationManager.GetInstance.ask("UpgradeCoinTo500"));
-                        SaveData.GetInstance().SetCoinsRate500Reached();
+                        showAchivementPannel(7, LocalizationManager.GetInstance.GetText("UpgradeCoinTo500"));
+                        SaveData.GetInstance().SetCoins500Reached();
                         SaveData.GetInstance().UnlockSkin(7);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(7);
+                        SaveData.GetInstance().MarkNewSkin(7);
                     }
                 }else if(i == 8) {
-                    if(SaveData.GetInstance().GetBallBlasted() >= 10000f){
-                        showAchivementPannel(8, LocalizationManager.GetInstance.ask("Blast10000Balls"));
+                    if(SaveData.GetInstance().GetBlastBallNum() >= 10000f){
+                        showAchivementPannel(8, LocalizationManager.GetInstance.GetText("Blast10000Balls"));
                         SaveData.GetInstance().SetBallsBlast10000();
                         SaveData.GetInstance().UnlockSkin(8);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(8);
+                        SaveData.GetInstance().MarkNewSkin(8);
                     }
                 }else if(i == 9) {
                     if(SaveData.GetInstance().GetBestScore() >= 25000f){
-                        showAchivementPannel(9, LocalizationManager.GetInstance.ask("Get25000Scores"));
+                        showAchivementPannel(9, LocalizationManager.GetInstance.GetText("Get25000Scores"));
                         SaveData.GetInstance().SetTwentyFiveThousandScoreReached();
                         SaveData.GetInstance().UnlockSkin(9);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(9);
+                        SaveData.GetInstance().MarkNewSkin(9);
                     }
                 }else if(i == 10) {
                     if(SaveData.GetInstance().GetBestScore() >= 50000f){
-                        showAchivementPannel(10, LocalizationManager.GetInstance.ask("Get50000Scores"));
+                        showAchivementPannel(10, LocalizationManager.GetInstance.GetText("Get50000Scores"));
                         SaveData.GetInstance().SetFiftyThousandScoreReached();
                         SaveData.GetInstance().UnlockSkin(10);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(10);
+                        SaveData.GetInstance().MarkNewSkin(10);
                     }
                 }else if(i == 11) {
                     if(SaveData.GetInstance().GetGamesNum() >= 100){
-                        showAchivementPannel(11, LocalizationManager.GetInstance.ask("Play100Games"));
+                        showAchivementPannel(11, LocalizationManager.GetInstance.GetText("Play100Games"));
                         SaveData.GetInstance().SetHundredGamesPlayed();
                         SaveData.GetInstance().UnlockSkin(11);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(11);
+                        SaveData.GetInstance().MarkNewSkin(11);
                     }
                 }else if(i == 12) {
                     if(SaveData.GetInstance().GetCheckedNum() >= 2){
-                        showAchivementPannel(12, LocalizationManager.GetInstance.ask("Checked2Days"));
+                        showAchivementPannel(12, LocalizationManager.GetInstance.GetText("Checked2Days"));
                         SaveData.GetInstance().SetOneDayPassed();
                         SaveData.GetInstance().UnlockSkin(12);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(12);
+                        SaveData.GetInstance().MarkNewSkin(12);
                     }
                 }else if(i == 13) {
                     if(SaveData.GetInstance().GetCheckedNum() >= 3){
-                        showAchivementPannel(13, LocalizationManager.GetInstance.ask("Checked3Days")); 
+                        showAchivementPannel(13, LocalizationManager.GetInstance.GetText("Checked3Days")); 
                         SaveData.GetInstance().SetThreeDaysPassed();
                         SaveData.GetInstance().UnlockSkin(13);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(13);
+                        SaveData.GetInstance().MarkNewSkin(13);
                     }
                 }else if(i == 14) {
                     if(SaveData.GetInstance().GetCheckedNum() >= 7){
-                        showAchivementPannel(14, LocalizationManager.GetInstance.ask("Checked7Days"));
+                        showAchivementPannel(14, LocalizationManager.GetInstance.GetText("Checked7Days"));
                         SaveData.GetInstance().SetSevenDaysPassed();
                         SaveData.GetInstance().UnlockSkin(14);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(14);
+                        SaveData.GetInstance().MarkNewSkin(14);
                     }
                 }else if(i == 15) {
                     if(SaveData.GetInstance().IsHalloween()){
-                        showAchivementPannel(15, LocalizationManager.GetInstance.ask("WatchAds"));
+                        showAchivementPannel(15, LocalizationManager.GetInstance.GetText("WatchAds"));
                         SaveData.GetInstance().SetHalloween();
                         SaveData.GetInstance().UnlockSkin(15);
                         SaveData.GetInstance().AddLockedSkinNum(1);
-                        SaveData.GetInstance().SetLastSkin(15);
+                        SaveData.GetInstance().MarkNewSkin(15);
                     }
                 }
             }
@@ -239,7 +239,7 @@ public partial class PlayerController : MonoBehaviour {
                 // At least one coin per pickup for a non-negative rate: rate 0 gives ceil(0.9) =
                 // 1, rate 100 gives ceil(1.9) = 2, and rate 500 gives ceil(5.9) = 6.
                 int addCoin = (int)Mathf.Ceil(SaveData.GetInstance().GetCoinsRate() * 0.01f + 0.9f);
-                AAAAAAAAAAAAAAAAbg +=addCoin;
+                cloudIndex +=addCoin;
 
                 GotCoinAnmation(coll.gameObject, addCoin);
 
@@ -252,7 +252,7 @@ if (coll.gameObject.tag == "Coin_y" && coll.gameObject.name != "added")
                 coll.gameObject.name = "added";
                 AudioManager.Instance.PlayCoinAudio();
                 int addCoin = (int)Mathf.Ceil(SaveData.GetInstance().GetCoinsRate() * 0.01f + 0.9f);
-                AAAAAAAAAAAAAAAAbg +=addCoin;
+                cloudIndex +=addCoin;
                 GotCoinAnmation(coll.gameObject, addCoin);
                 AddCoins(addCoin);    
             }

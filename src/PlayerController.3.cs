@@ -37,7 +37,7 @@ public partial class PlayerController : MonoBehaviour
         // Waiting one frame lets the record text update before the particle and sound play.
         yield return null;
         ParticleManager.Instance.playNewRecordParticle(pos);
-        AudioManager.Instance.Playlevelup();
+        AudioManager.Instance.PlayRecordAudio();
     }
 
 
@@ -86,10 +86,10 @@ public partial class PlayerController : MonoBehaviour
             }
 
             SaveData.GetInstance().IncrementCurrentLevel();
-            // Progress is reset before RefreshUI so the redrawn slider starts empty.
+            // Progress is reset before RefreshStatusPanels so the redrawn slider starts empty.
             GameData.GetInstance().levelProgress = 0;
 
-            RefreshUI();
+            RefreshStatusPanels();
         }
     }
 
@@ -134,13 +134,13 @@ public partial class PlayerController : MonoBehaviour
         {
 
             SaveData.GetInstance().SetBestScore(TotalDistance);
-            GameOverBestScore.text = LocalizationManager.GetInstance.GetString("NewRecord") + " !";
+            GameOverBestScore.text = LocalizationManager.GetInstance.GetText("NewRecord") + " !";
             StartCoroutine(playNewRecordParticle(Camera.main.ScreenToWorldPoint(GameOverScore.transform.position)));
             StartCoroutine(shiningNewRecord(GameOverBestScore, original));
         }
         else
         {
-            GameOverBestScore.text = LocalizationManager.GetInstance.GetString("BestScore") + ": " + bestScore.ToString();
+            GameOverBestScore.text = LocalizationManager.GetInstance.GetText("BestScore") + ": " + bestScore.ToString();
             // A session record of 0 means none is set yet, so the first nonzero-or-zero run only
             // seeds it without showing the record effect.
             if (GameData.GetInstance().sessionRecord == 0)
@@ -150,7 +150,7 @@ public partial class PlayerController : MonoBehaviour
             else if (TotalDistance > GameData.GetInstance().sessionRecord && TotalDistance != 0)
             {
                 GameData.GetInstance().sessionRecord = TotalDistance;
-                GameOverBestScore.text = LocalizationManager.GetInstance.GetString("SessionRecord") + " !";
+                GameOverBestScore.text = LocalizationManager.GetInstance.GetText("SessionRecord") + " !";
 
                 StartCoroutine(playNewRecordParticle(Camera.main.ScreenToWorldPoint(GameOverScore.transform.position)));
                 StartCoroutine(shiningNewRecord(GameOverBestScore, original));
@@ -175,7 +175,7 @@ public partial class PlayerController : MonoBehaviour
                         // different value.
                         if (TotalDistance > float.Parse(scoreRecord))
                         {
-                            GameOverBestScore.text = LocalizationManager.GetInstance.GetString("DailyRecord") + " !";
+                            GameOverBestScore.text = LocalizationManager.GetInstance.GetText("DailyRecord") + " !";
                             StartCoroutine(playNewRecordParticle(Camera.main.ScreenToWorldPoint(GameOverScore.transform.position)));
                             StartCoroutine(shiningNewRecord(GameOverBestScore, original));
 
@@ -185,7 +185,7 @@ public partial class PlayerController : MonoBehaviour
                     }
                     else
                     {
-                        GameOverBestScore.text = LocalizationManager.GetInstance.GetString("DailyRecord") + " !";
+                        GameOverBestScore.text = LocalizationManager.GetInstance.GetText("DailyRecord") + " !";
                         StartCoroutine(playNewRecordParticle(Camera.main.ScreenToWorldPoint(GameOverScore.transform.position)));
                         StartCoroutine(shiningNewRecord(GameOverBestScore, original));
                         SaveData.GetInstance().SetDailyRecord(TotalDistance.ToString());
@@ -194,7 +194,7 @@ public partial class PlayerController : MonoBehaviour
                 }
                 else
                 {
-                    GameOverBestScore.text = LocalizationManager.GetInstance.GetString("DailyRecord") + " !";
+                    GameOverBestScore.text = LocalizationManager.GetInstance.GetText("DailyRecord") + " !";
                     StartCoroutine(playNewRecordParticle(Camera.main.ScreenToWorldPoint(GameOverScore.transform.position)));
                     StartCoroutine(shiningNewRecord(GameOverBestScore, original));
                     SaveData.GetInstance().SetDailyRecord(TotalDistance.ToString());
@@ -216,7 +216,7 @@ public partial class PlayerController : MonoBehaviour
             // zero, and the resulting NaN or infinity cast to int is undefined.
             int complete = (int)Mathf.Ceil((gameOverLevelSlider.value / gameOverLevelSlider.maxValue) * 100);
             // Levels are stored from zero and shown from one.
-            gameOverLevelText.text = LocalizationManager.GetInstance.GetString("Level") + "  " + (SaveData.GetInstance().GetCurrentLevel() + 1).ToString() + "     " + complete.ToString() + "% " + LocalizationManager.GetInstance.GetString("Complete");
+            gameOverLevelText.text = LocalizationManager.GetInstance.GetText("Level") + "  " + (SaveData.GetInstance().GetCurrentLevel() + 1).ToString() + "     " + complete.ToString() + "% " + LocalizationManager.GetInstance.GetText("Complete");
 
         }
 
@@ -226,7 +226,7 @@ public partial class PlayerController : MonoBehaviour
 
         status = GameStatus.GiftReward;
 
-        RefreshUI();
+        RefreshStatusPanels();
         SaveData.GetInstance().AddGamesNum(1);
 
         // The handle is kept so that ResetAutoReturnTimer and bonusButtonClick can act on it.
@@ -367,7 +367,7 @@ public partial class PlayerController : MonoBehaviour
             Destroy(tapTutorialText.gameObject);
             TutorialPannel.SetActive(false);
             SaveData.GetInstance().SetTutorialComplete();
-            RefreshUI();
+            RefreshStatusPanels();
         }
     }
 
@@ -550,7 +550,7 @@ public partial class PlayerController : MonoBehaviour
     {
         AddCoins(offlineCoinAmount);
         notificationPannel.SetActive(false);
-        RefreshUI();
+        RefreshStatusPanels();
         if (GameData.GetInstance().offlineDataState)
         {
             offlineEaringUI();
@@ -637,7 +637,7 @@ public partial class PlayerController : MonoBehaviour
         AddCoins(earnedCoins);
         string currentTime = SaveData.GetInstance().GetUnixTimeNow();
         SaveData.GetInstance().SetTimeStamp(currentTime);
-        RefreshUI();
+        RefreshStatusPanels();
 
         offlineEaringParticle();
         StartCoroutine(disactiveOfflinePannel());

@@ -16,7 +16,7 @@ public partial class PlayerController : MonoBehaviour {
         // Resetting the timestamp starts the next offline period from now.
         string earningNumberStr = SaveData.GetInstance().GetUnixTimeNow();
         SaveData.GetInstance().SetTimeStamp(earningNumberStr);
-        StartBallGeneration();
+        RefreshStatusPanels();
         StartCoroutine(playOfflineParticle());
         StartCoroutine(disactiveOfflinePannel());
     }
@@ -30,7 +30,7 @@ public partial class PlayerController : MonoBehaviour {
 	{
         var particlePositionY = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height, 0)).y;
         ParticleManager.Instance.coinearningParticle(particlePositionY);
-		AudioManager.Instance.playOfflineInComeSound();
+		AudioManager.Instance.PlayCollectAudio();
 	}
 
 
@@ -176,7 +176,7 @@ public partial class PlayerController : MonoBehaviour {
 				}
 
 				//push fire buttion firespeed
-				float fireCD = fireSpeed - SaveData.GetInstance().GetFireSpeedLevel() * 1.5f;
+				float fireCD = fireSpeed - SaveData.GetInstance().GetFireSpeed() * 1.5f;
 				// fire speed
 				if(fireCD <= 7.0f)
 				{
@@ -190,7 +190,7 @@ public partial class PlayerController : MonoBehaviour {
 					
 					fireTimer = 0;
 					FireBodyAnimationStart();// 射击动画开始
-					AudioManager.Instance.playShootSound();
+					AudioManager.Instance.PlayShotAudio();
 					Shooting();
 				}
 				// The timer only advances while the button is held, so releasing pauses the
@@ -231,19 +231,19 @@ public partial class PlayerController : MonoBehaviour {
 					return;
 
 				status = GameStatus.LevelComplete;
-				StartBallGeneration ();
+				RefreshStatusPanels ();
 			}
 
 		}
-        else if (status == GameStatus.New)
+        else if (status == GameStatus.Tutorial)
         {
             if (Input.GetMouseButtonUp(0))
             {
-                // In the New state only taps that land on UI start generation.
+                // In the Tutorial state only taps that land on UI turn the page.
                 if (PointerUiChecker.Instance.IsPointerOverUi(Input.GetTouch(0).position))
                 {
                     tapCount++;
-                    StartBallGeneration();
+                    RefreshStatusPanels();
                 }
 
             }
@@ -255,7 +255,7 @@ public partial class PlayerController : MonoBehaviour {
 				hideMenuBottomPannelAnimation ();
 				awaitingMenuTap = false;
 				status = GameStatus.LevelComplete;
-				StartBallGeneration ();
+				RefreshStatusPanels ();
 			}
 		}
 
@@ -369,7 +369,7 @@ public partial class PlayerController : MonoBehaviour {
 			}
 			else
 			{
-                number = (int)Random.Range(GetBallCapacity(), GetMaxBallNumber());
+                number = (int)Random.Range(GetBallCapacity(), getPay());
 			}
 
 			// Below level index 5 only the first two colours are used, whatever the roll.
@@ -389,7 +389,7 @@ public partial class PlayerController : MonoBehaviour {
             }
             else
             {
-                number = Random.Range(GetBallCapacity(), GetMaxBallNumber());
+                number = Random.Range(GetBallCapacity(), getPay());
             }
 
             int colorRandom = Random.Range(0,100);
@@ -509,31 +509,31 @@ public partial class PlayerController : MonoBehaviour {
 		int nonumber = 0;
         // Sprite index steps with the number as a share of the max: tenths up to 40%, then 20%
         // bands; e.g. with max 100, number 55 gives index 4.
-        if (number >= 0 && number <= GetMaxBallNumber() / 10f)
+        if (number >= 0 && number <= getPay() / 10f)
         {
             nonumber = 0;
         }
-        else if (number > GetMaxBallNumber() / 10f && number <= GetMaxBallNumber() / 10f * 2f)
+        else if (number > getPay() / 10f && number <= getPay() / 10f * 2f)
         {
             nonumber = 1;
         }
-        else if (number > GetMaxBallNumber() / 10f * 2f && number <= GetMaxBallNumber() / 10f * 3f)
+        else if (number > getPay() / 10f * 2f && number <= getPay() / 10f * 3f)
         {
             nonumber = 2;
         }
-        else if (number > GetMaxBallNumber() / 10f * 3f && number <= GetMaxBallNumber() / 10f * 4f)
+        else if (number > getPay() / 10f * 3f && number <= getPay() / 10f * 4f)
         {
             nonumber = 3;
         }
-        else if (number > GetMaxBallNumber() / 10f * 4f && number <= GetMaxBallNumber() / 10f * 6f)
+        else if (number > getPay() / 10f * 4f && number <= getPay() / 10f * 6f)
         {
             nonumber = 4;
         }
-        else if (number > GetMaxBallNumber() / 10f * 6f && number <= GetMaxBallNumber() / 10f * 8f)
+        else if (number > getPay() / 10f * 6f && number <= getPay() / 10f * 8f)
         {
             nonumber = 5;
         }
-        else if (number > GetMaxBallNumber() / 10f * 8f)
+        else if (number > getPay() / 10f * 8f)
         {
             nonumber = 6;
         }

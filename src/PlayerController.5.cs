@@ -315,7 +315,7 @@ public partial class PlayerController : MonoBehaviour {
     public float GetBallCapacity()
     {
         float buildType = SaveData.GetInstance().GetFirePower();
-        float stageLv = SaveData.GetInstance().GetStageLevel();
+        float stageLv = SaveData.GetInstance().GetCurrentLevel();
 
         if (GameData.GetInstance().IsEvent)
         {
@@ -330,7 +330,7 @@ public partial class PlayerController : MonoBehaviour {
     public float getPay()
     {
         float buildType = SaveData.GetInstance().GetFirePower();
-        float stageLv = SaveData.GetInstance().GetStageLevel();
+        float stageLv = SaveData.GetInstance().GetCurrentLevel();
 
         if (GameData.GetInstance().IsEvent)
         {
@@ -434,7 +434,7 @@ public partial class PlayerController : MonoBehaviour {
         float buildType = SaveData.GetInstance().GetFirePower();
         // Higher stages shorten shootTime by a tenth of the stage level, down to a floor of 7. For
         // example, fireSpeed 10 at stage 20 gives 8.
-        float shootTime = fireSpeed - SaveData.GetInstance().GetStageLevel() / 10f;
+        float shootTime = fireSpeed - SaveData.GetInstance().GetCurrentLevel() / 10f;
 
         if(shootTime <= 7)
         {

@@ -111,6 +111,20 @@ public partial class PlayerController : MonoBehaviour
         
     }
 
+    private Sequence mergingSequence;
+
+    private void MergingBallsTutorial()
+    {
+        // Guarded like SwipFinger, so a second call does not stack another looping pulse.
+        if (mergingSequence == null)
+        {
+            mergingSequence = DOTween.Sequence();
+            mergingSequence.Append(swipTutorialText.transform.DOScale(1.1f, 1));
+            mergingSequence.Append(swipTutorialText.transform.DOScale(1, 1));
+            mergingSequence.SetLoops(-1);
+        }
+    }
+
     private void ShakeTutorial()
     {
         // This is not guarded, so each call starts another endless sequence on the same
@@ -208,10 +222,10 @@ public partial class PlayerController : MonoBehaviour
         // The current saved state picks the branch, and the opposite state is then saved, so every
         // click toggles.
         if(SaveData.GetInstance().IsAudioOn()){
-            AudioManager.Instance.OnMusicVolumeChange();
+            AudioManager.Instance.Mute();
             SaveData.GetInstance().SetAudio(false);
         }else{
-            AudioManager.Instance.UnMusicVolumeChange();
+            AudioManager.Instance.Unmute();
             SaveData.GetInstance().SetAudio(true);
         }
         UpdateSettingsIcons();
@@ -285,7 +299,7 @@ public partial class PlayerController : MonoBehaviour
             // If there are too few coins, the purchase is skipped, but the labels and icons below
             // are still refreshed.
             if(goald >= cost) {
-                AudioManager.Instance.Play_Audio_UpgradleButtonClick();
+                AudioManager.Instance.PlayUpgradeAudio();
 
                 float lvl = SaveData.GetInstance().GetFireSpeed();
                 lvl += 1;
@@ -321,7 +335,7 @@ public partial class PlayerController : MonoBehaviour
             float goald = SaveData.GetInstance().GetCurrentCoins();
             float cost = SaveData.GetInstance().GetFirePowerPrice();
             if(goald >= cost) {
-                AudioManager.Instance.Play_Audio_UpgradleButtonClick();
+                AudioManager.Instance.PlayUpgradeAudio();
 
                 float percent = SaveData.GetInstance().GetFirePower();
                 percent += 10;
@@ -356,7 +370,7 @@ public partial class PlayerController : MonoBehaviour
             float goald = SaveData.GetInstance().GetCurrentCoins();
             float cost = SaveData.GetInstance().GetCoinsRatePrice();
             if(goald >= cost) {
-                AudioManager.Instance.Play_Audio_UpgradleButtonClick();
+                AudioManager.Instance.PlayUpgradeAudio();
 
                 float percent = SaveData.GetInstance().GetCoinsRate();
                 percent += 10;
@@ -390,7 +404,7 @@ public partial class PlayerController : MonoBehaviour
             float goald = SaveData.GetInstance().GetCurrentCoins();
             float cost = SaveData.GetInstance().GetOfflineEaringPrice();
             if(goald >= cost) {
-                AudioManager.Instance.Play_Audio_UpgradleButtonClick();
+                AudioManager.Instance.PlayUpgradeAudio();
 
                 float percent = SaveData.GetInstance().GetOfflineEaring();
                 percent += 10;
@@ -462,8 +476,8 @@ public partial class PlayerController : MonoBehaviour
 
     public void continueButtonClick()
     {
-        // The status is set before the ad is requested. Play only returns to Playing after the
-        // blink in continuePlay.
+        // The status is set before the ad is requested. Play only returns to LevelComplete
+        // after the blink in continuePlay.
         status = GameStatus.Continue;
         GameData.GetInstance().typeAds = GameData.AdsType.Continue;
 
@@ -473,9 +487,9 @@ public partial class PlayerController : MonoBehaviour
     }
 
     public void StartBlinking() {
-        // PrepareContinue runs before the flag is set, so continuePlay never blinks before the
+        // RefreshStatusPanels runs before the flag is set, so continuePlay never blinks before the
         // continue setup is done.
-        PrepareContinue();
+        RefreshStatusPanels();
         isSkinUnlocked = true;
     }
 
@@ -511,7 +525,7 @@ public partial class PlayerController : MonoBehaviour
                 isSkinUnlocked = false;
                 // Play resumes only here, after the blink ends. The status set in
                 // continueButtonClick stays until then.
-                status = GameStatus.Playing;
+                status = GameStatus.LevelComplete;
                 shakeStrength = 0;
                 selectedSkinIndex = 0;
             }

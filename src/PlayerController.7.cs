@@ -457,7 +457,7 @@ public partial class PlayerController : MonoBehaviour {
         cheatInput += tag.ToString();
         if (cheatInput == "117733550808")
         {
-            ActivateEasterEgg();
+            devMode();
             cheatInput = string.Empty;
         }
     }

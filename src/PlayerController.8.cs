@@ -87,7 +87,7 @@ public partial class PlayerController : MonoBehaviour
             progressTitle.text = LocalizationManager.GetInstance.GetText("Blast1000Balls");
             progressSlider.maxValue = 1000;
             progressSlider.minValue = 0;
-            progressSlider.value = SaveData.GetInstance().GetBlastBallsNum();
+            progressSlider.value = SaveData.GetInstance().GetBlastBallNum();
             progressText.text = progressSlider.value.ToString() + "/" + progressSlider.maxValue.ToString();
         }
         else if (tag == 7)
@@ -103,7 +103,7 @@ public partial class PlayerController : MonoBehaviour
             progressTitle.text = LocalizationManager.GetInstance.GetText("Blast10000Balls");
             progressSlider.maxValue = 10000;
             progressSlider.minValue = 0;
-            progressSlider.value = SaveData.GetInstance().GetBlastBallsNum();
+            progressSlider.value = SaveData.GetInstance().GetBlastBallNum();
             progressText.text = progressSlider.value.ToString() + "/" + progressSlider.maxValue.ToString();
         }
         else if (tag == 9)
@@ -276,7 +276,7 @@ public partial class PlayerController : MonoBehaviour
    {
        topMenuLogo.SetActive(false);
        levelSuccess.SetActive(true);
-       initWaves();
+       upgradePrice();
        // The two-space padding around the level number is part of the displayed text.
        levelSuccessText.text = LocalizationManager.GetInstance.GetText("Level") + "  " + SaveData.GetInstance().GetCurrentLevel().ToString() + "  " + LocalizationManager.GetInstance.GetText("Complete");
        menuBottonPannel.transform.DOMove(new Vector3(Screen.width / 2, menuBottonPannel.transform.position.y, 0), 0.1f);
@@ -307,7 +307,7 @@ public partial class PlayerController : MonoBehaviour
        // nothing.
        if (GameData.GetInstance().rewardType == GameData.RewardType.Continue)
        {
-           ShowGameOverScreen();
+           StartBlinking();
        }
        else if (GameData.GetInstance().rewardType == GameData.RewardType.Upgrade)
        {
@@ -329,15 +329,15 @@ public partial class PlayerController : MonoBehaviour
    //广告失败调用
    private void rewardFail()
    {
-       // Continue goes to game over whether the ad succeeded or failed. Offline has no failure
-       // branch, so nothing happens in that case.
+       // A failed continue goes to game over. Offline has no failure branch, so nothing happens
+       // in that case.
        if (GameData.GetInstance().rewardType == GameData.RewardType.Continue)
        {
            ShowGameOverScreen();
        }
        else if (GameData.GetInstance().rewardType == GameData.RewardType.Upgrade)
        {
-           initWaves();
+           upgradePrice();
        }
        else if (GameData.GetInstance().rewardType == GameData.RewardType.Bonus)
        {
@@ -600,7 +600,7 @@ public partial class PlayerController : MonoBehaviour
     {
         AddCoins(1000f);
         UpdateUnlockButtonState();
-        UpdateCoinsText();
+        updateCoinUI();
     }
     //清除数据
     public void TestDeleteAllData()

@@ -239,52 +239,52 @@ public partial class PlayerController : MonoBehaviour
         // share one value, and any language not listed falls back to English.
         if(Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified || Application.systemLanguage == SystemLanguage.ChineseTraditional)
         {
-            GameData.Instance().language = "Chinese";
+            GameData.GetInstance().language = "Chinese";
         }
         else if(Application.systemLanguage == SystemLanguage.French)
         {
-            GameData.Instance().language = "French";
+            GameData.GetInstance().language = "French";
         }
         else if(Application.systemLanguage == SystemLanguage.Portuguese)
         {
-            GameData.Instance().language = "Portuguese";
+            GameData.GetInstance().language = "Portuguese";
         }
         else if(Application.systemLanguage == SystemLanguage.Indonesian)
         {
-            GameData.Instance().language = "Indonesian";
+            GameData.GetInstance().language = "Indonesian";
         }
         else if(Application.systemLanguage == SystemLanguage.Korean)
         {
-            GameData.Instance().language = "Korean";
+            GameData.GetInstance().language = "Korean";
         }
         else if(Application.systemLanguage == SystemLanguage.Arabic)
         {
-            GameData.Instance().language = "Arabic";
+            GameData.GetInstance().language = "Arabic";
         }
         else if(Application.systemLanguage == SystemLanguage.Thai)
         {
-            GameData.Instance().language = "Thai";
+            GameData.GetInstance().language = "Thai";
         }
         else if(Application.systemLanguage == SystemLanguage.German)
         {
-            GameData.Instance().language = "German";
+            GameData.GetInstance().language = "German";
         }
         else if(Application.systemLanguage == SystemLanguage.Japanese)
         {
-            GameData.Instance().language = "Japanese";
+            GameData.GetInstance().language = "Japanese";
         }
         else if(Application.systemLanguage == SystemLanguage.Spanish)
         {
-            GameData.Instance().language = "Spanish";
+            GameData.GetInstance().language = "Spanish";
         }
         else if(Application.systemLanguage == SystemLanguage.Russian)
         {
-            GameData.Instance().language = "Russian";
+            GameData.GetInstance().language = "Russian";
         }
 
         else
         {
-            GameData.Instance().language = "English";  
+            GameData.GetInstance().language = "English";  
         }
 
     }
@@ -298,7 +298,8 @@ public partial class PlayerController : MonoBehaviour
       initParams();
 
       checkAchivement();
-      InitMenu();
+      upgradePrice();
+      RefreshStatusPanels();
     }
 
     // Update is called once per frame
@@ -359,8 +360,8 @@ public partial class PlayerController : MonoBehaviour
         // World-space y of the top screen edge, read from the main camera at start; later screen
         // size changes do not update it.
         particleDelay = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height, 0)).y;
-        GameData.Instance().hasGameStarted = false;
-        GameData.Instance().isPlayerRunning = 0;
+        GameData.GetInstance().hasGameStarted = false;
+        GameData.GetInstance().isPlayerRunning = 0;
 
         updateSkinBackground();
 
@@ -375,13 +376,13 @@ public partial class PlayerController : MonoBehaviour
 
         TotalDistance = 0f;
         MaxCoinsPerDrop = 0;
-        GameData.Instance().elapsedTime = 0f;
+        GameData.GetInstance().elapsedTime = 0f;
         
         // The player's resting height is captured after the skins are applied, so it reflects the
         // body position at start.
         playerStartY = playerBody.transform.position.y;
 
-        GameData.Instance().levelCoinNow = 0;
+        GameData.GetInstance().levelCoinNow = 0;
 
         cloudIndex = 0;
 

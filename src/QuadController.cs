@@ -38,7 +38,7 @@ public class QuadController : MonoBehaviour {
             if (currentIndex == 2)
             {
                     SkinAnimation.Instance.shining();
-                    AudioManager.Instance.dingClip();
+                    AudioManager.Instance.PlayCoinHitAudio();
             }
         }
         //if is not coin do hit effect
@@ -50,7 +50,7 @@ public class QuadController : MonoBehaviour {
             {
                 Vector2 collisionPoint = point.point;
                 ParticleManager.Instance.showHitParticle(collisionPoint);
-                AudioManager.Instance.hitClip();
+                AudioManager.Instance.PlayHitAudio();
             }
         }
         

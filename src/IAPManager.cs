@@ -1,0 +1,36 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.Purchasing;
+
+/// <summary>
+/// Buys the game's products from the app store and tells the player how it went.
+/// </summary>
+public class IAPManager : MonoBehaviour
+{
+    public static IAPManager Instance { get; set; }
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+
+    public void BuyProduct(string productId)
+    {
+        StartCoroutine(buyProductIE(productId));
+    }
+
+    // The store answers on the next frame, while the wait panel shows.
+    IEnumerator buyProductIE(string productId)
+    {
+        yield return null;
+        PlayerController player = GameObject.Find("Player").GetComponent<PlayerController>();
+        if (AppStore.Purchase(productId))
+        {
+            player.BuySuccess(productId);
+        }
+        else
+        {
+            player.HideWaitIAPPanel();
+        }
+    }
+}
