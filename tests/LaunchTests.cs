@@ -1,0 +1,19 @@
+using UnityEngine;
+using Xunit;
+
+public class LaunchTests : GameTest
+{
+    [Fact]
+    public void J1_LaunchShowsTheMenuWithCoinsUpgradesAndPrices()
+    {
+        Save.SetCurrentCoins(1500);
+        Launch();
+        Assert.Equal(PlayerController.GameStatus.Retry, Player.status);
+        string screen = Screen;
+        Assert.Contains("text coinText: 1.50K", screen);
+        Assert.Contains("text fireSpeedValue: 1 bullets/s", screen);
+        Assert.Contains("text firePowerPrice: 1", screen);
+        Assert.Contains("button fireSpeedButton: on", screen);
+        Assert.DoesNotContain("panel TutorialPannel", screen);
+    }
+}
