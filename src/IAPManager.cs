@@ -19,10 +19,10 @@ public class IAPManager : MonoBehaviour
         StartCoroutine(buyProductIE(productId));
     }
 
-    // The store answers on the next frame, while the wait panel shows.
+    // The store answers after a moment, while the wait panel shows.
     IEnumerator buyProductIE(string productId)
     {
-        yield return null;
+        yield return new WaitForSeconds(1f);
         PlayerController player = GameObject.Find("Player").GetComponent<PlayerController>();
         if (AppStore.Purchase(productId))
         {

@@ -226,7 +226,7 @@ namespace DG.Tweening
                 if (t < at) break;
                 if (e.cb != null)
                 {
-                    if (!e.done) { e.done = true; e.cb(); if (killed && !atEnd) return; }
+                    if (!e.done) { e.done = true; try { e.cb(); } catch (Exception ex) { Engine.Fail(ex); } if (killed && !atEnd) return; }
                     continue;
                 }
                 float slot = e.tw.SlotLength;

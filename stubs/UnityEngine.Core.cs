@@ -425,7 +425,7 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Fail(e.InnerException); }
         }
 
-        static void Fail(Exception e)
+        internal static void Fail(Exception e)
         {
             Errors.Add(e);
             Print("[error] " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n')[0].Trim());
