@@ -45,6 +45,14 @@ public abstract class GameTest : IDisposable
     /// <summary>The text of the scene's Text of that name.</summary>
     protected static string TextOf(string name) => GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
 
+    /// <summary>Gives the oldest ball of that tag the number n, written as GenerateBalls writes it.</summary>
+    protected static GameObject Number(string tag, int n)
+    {
+        GameObject ball = Session.Find(tag);
+        ball.GetComponent<UnityEngine.UI.Text>().text = ball.GetComponentInChildren<TextMesh>().text = ball.GetComponentInChildren<TMPro.TextMeshPro>().text = n.ToString();
+        return ball;
+    }
+
     protected static int Count(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
 
     public void Dispose()

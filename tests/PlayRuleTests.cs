@@ -18,14 +18,6 @@ public class PlayRuleTests : GameTest
     static readonly string[] StartAndHold = { "tap 540 960", "press 540 300", "wait 1", "release" };
     static readonly string[] Sizes = { "Ball_s", "Ball_m", "Ball_l", "Ball_xl" };
 
-    /// <summary>Gives the oldest ball of that tag the number n, written as GenerateBalls writes it.</summary>
-    static GameObject Number(string tag, int n)
-    {
-        GameObject ball = Session.Find(tag);
-        ball.GetComponent<Text>().text = ball.GetComponentInChildren<TextMesh>().text = ball.GetComponentInChildren<TextMeshPro>().text = n.ToString();
-        return ball;
-    }
-
     [Theory]
     [InlineData(10, 3, "2", "2", 0, "1")] // band 4 of getPay 4, but 2 or less always has the first look
     [InlineData(3000, 360, "300", "300", 2, "60")] // getPay 1006: 300 is in (2, 3] tenths

@@ -9,13 +9,6 @@ using static PlayerController.GameStatus;
 /// <summary>One test a job, J2 to J9, each played as the host plays it (seed 1: the first balls are medium).</summary>
 public class PlayTests : GameTest
 {
-    /// <summary>Gives the oldest ball of that tag the number n, written as GenerateBalls writes it.</summary>
-    static void Number(string tag, int n)
-    {
-        GameObject ball = Session.Find(tag);
-        ball.GetComponent<Text>().text = ball.GetComponentInChildren<TextMesh>().text = ball.GetComponentInChildren<TextMeshPro>().text = n.ToString();
-    }
-
     /// <summary>Page 1 shows at launch; taps 1 and 2 turn to pages 2 and 3; tap 3 starts (tapCount 3).</summary>
     [Fact]
     public void J2_TutorialPagesTurnByTapsAndTheLastTapStartsTheFirstRun()
