@@ -30,19 +30,9 @@ namespace UnityEngine
         /// <summary>Destroys at the end of this frame, or once t seconds have passed.</summary>
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
 
+        /// <summary>Copies a game object with its components and children, and wakes its behaviours.</summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            GameObject clone = Engine.Clone(AsGameObject(original), position, rotation);
-            return original is Component c ? (T)(Object)clone.GetComponent(c.GetType()) : (T)(Object)clone;
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            GameObject source = AsGameObject(original);
-            return Instantiate(original, source.transform.position, source.transform.rotation);
-        }
-
-        static GameObject AsGameObject(Object o) => o as GameObject ?? ((Component)o).gameObject;
+            => (T)(Object)Engine.Clone((GameObject)(Object)original, position, rotation);
 
         internal Object ShallowCopy() => (Object)MemberwiseClone();
     }
@@ -51,7 +41,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool isAsset;
-        bool active = true;
+        internal bool active = true;
 
         public string tag = "Untagged";
         public Transform transform { get; private set; }
@@ -94,12 +84,6 @@ namespace UnityEngine
         public T GetComponent<T>() where T : class
         {
             foreach (Component c in components) if (c is T t && !c.destroyed) return t;
-            return null;
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
         }
 
@@ -514,7 +498,7 @@ namespace UnityEngine
             BuildingAssets = false;
             var go = new GameObject(name) { tag = source.tag };
             BuildingAssets = assets;
-            go.SetActiveQuiet(source.activeSelf);
+            go.active = source.activeSelf;
             Transform t = source.transform is RectTransform r ? go.AddComponent<RectTransform>() : go.transform;
             if (t is RectTransform rt) rt.sizeDelta = ((RectTransform)source.transform).sizeDelta;
             t.localScale = source.transform.localScale;
@@ -531,11 +515,6 @@ namespace UnityEngine
             }
             foreach (Transform child in source.transform.children) CloneTree(child.gameObject, t, child.gameObject.name);
             return go;
-        }
-
-        static void SetActiveQuiet(this GameObject go, bool value)
-        {
-            typeof(GameObject).GetField("active", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(go, value);
         }
     }
 }
