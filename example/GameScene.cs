@@ -119,7 +119,7 @@ public static class GameScene
         p.coinText = Label("coinText", ui);
 
         p.MenuPannel = Panel("MenuPannel", ui, true);
-        p.menuTopPannel = Ui("menuTopPannel", p.MenuPannel.transform, Full / 2, 1800, Full, 240);
+        p.menuTopPannel = Ui("menuTopPannel", p.MenuPannel.transform, Full / 2, FullHeight, Full, 240);
         Transform top = p.menuTopPannel.transform;
         p.topMenuLogo = Ui("topMenuLogo", top, Full / 2, 1700, 400, 120);
         p.topMenuLogo.AddComponent<Image>().raycastTarget = false;

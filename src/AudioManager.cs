@@ -21,8 +21,12 @@ public class AudioManager : MonoBehaviour
     void Start()
     {
         // The source is only set here, so Mute or Unmute called before Start acts on a null
-        // source.
+        // source. The saved sound setting is applied as soon as the source is had.
         audioSource = GetComponent<AudioSource>();
+        if (!SaveData.GetInstance().IsAudioOn())
+        {
+            Mute();
+        }
     }
 
     public void Unmute()

@@ -591,7 +591,7 @@ public partial class PlayerController : MonoBehaviour {
             
         else if (factorial == 1)
         {
-            textNumber.text = Mathf.Ceil(number).ToString("f1") + "K";
+            textNumber.text = number.ToString("f1") + "K";
         }
 
         // 球球层级

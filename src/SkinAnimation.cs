@@ -38,8 +38,12 @@ public class SkinAnimation : MonoBehaviour
 
     public void shining()
     {
+        // A flash where the ball lands: it shows, pulses up and back, and is hidden again.
         shine.SetActive(true);
-        shine.transform.DOScale(1.3f, 0.15f).SetLoops(2);
+        Sequence flash = DOTween.Sequence();
+        flash.Append(shine.transform.DOScale(1.3f, 0.15f));
+        flash.Append(shine.transform.DOScale(1f, 0.15f));
+        flash.AppendCallback(() => shine.SetActive(false));
     }
 
     /// <summary>After DOTween.PauseAll, the player's own tweens play again from their start.</summary>

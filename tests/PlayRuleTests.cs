@@ -65,17 +65,19 @@ public class PlayRuleTests : GameTest
         }
     }
 
-    [Fact]
-    public void FromScore50ANewBallsNumberLiesBetweenGetBallCapacityAndGetPayAndItsLookIsBanded()
+    [Theory]
+    [InlineData(2500)] // the pop scores 50: 626 to 839
+    [InlineData(5000)] // the pop scores 100: 1253 to 1677, shown in K with one decimal ("1.6K" for 1552)
+    public void FromScore50ANewBallsNumberLiesBetweenGetBallCapacityAndGetPayAndItsLookIsBanded(int firePower)
     {
-        Save.SetFirePower(2500);
-        Launch(seed: 5); // the first ball is small: its pop scores 50
+        Save.SetFirePower(firePower);
+        Launch(seed: 5); // the first ball is small and pops
         Do(StartAndHold);
         Do("trigger fire Ball_s", "wait 3");
         GameObject ball = Sizes.SelectMany(GameObject.FindGameObjectsWithTag).Single();
         int number = int.Parse(ball.GetComponent<Text>().text);
-        Assert.InRange(number, Player.GetBallCapacity(), Player.getPay()); // 626 to 839
-        Assert.Equal(number.ToString(), ball.GetComponentInChildren<TextMeshPro>().text);
+        Assert.InRange(number, Player.GetBallCapacity(), Player.getPay());
+        Assert.Equal(number < 1000 ? number.ToString() : (number / 1000f).ToString("f1") + "K", ball.GetComponentInChildren<TextMeshPro>().text);
         // The capacity is three quarters of getPay, so the look is band 5 or 6.
         Assert.Equal("sprites_" + (number > Player.getPay() * 0.8f ? 6 : 5), ball.GetComponent<SpriteRenderer>().sprite.name);
     }
@@ -277,5 +279,7 @@ public class PlayRuleTests : GameTest
         Assert.Equal(8f, Session.Find("Ball_xl").GetComponent<Rigidbody2D>().velocity.y);
         Assert.Equal(shines, GameObject.Find("shine") != null);
         Assert.Equal(shines, Log.ToString().Contains("[sound] coin_hit"));
+        Do("wait 0.5"); // the flash is over
+        Assert.Null(GameObject.Find("shine"));
     }
 }

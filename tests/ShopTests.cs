@@ -181,6 +181,8 @@ public class ShopTests : ShopGame
     public void J19_SettingsMenuTurnsSoundAndVibrationOffSavedAndShown()
     {
         Launch();
+        Do("wait 0.3", "tap 100 1820"); // on the settings button, where the top menu has settled: no run starts
+        Assert.Equal(Retry, Player.status);
         Do("click settingButton", "wait 0.3");
         Assert.Contains("button vibrateButton: on", Screen);
         Do("click audioButton", "click vibrateButton");
@@ -189,7 +191,7 @@ public class ShopTests : ShopGame
         Assert.Equal("audioOff", SpriteOf("audioButton"));
         Assert.Equal("vibrateOff", SpriteOf("vibrateButton"));
         Do("click settingButton", "wait 0.3");
-        Assert.DoesNotContain("button vibrateButton", Screen);
+        Assert.Equal(1820f, GameObject.Find("vibrateButton").transform.position.y, 3); // back behind the settings button
     }
 
     [Fact]
@@ -210,6 +212,9 @@ public class ShopTests : ShopGame
     {
         Save.GetFireSpeed(0); // an old player: interstitials are due after each game over
         Launch();
+        Do("send BuySuccess noads"); // the Android side never sends the store's answer
+        Assert.False(Save.HasNoAds());
+        Assert.Contains("[host] the Android side sends Player no message BuySuccess", Log.ToString());
         Press("noadsButton");
         Do("wait 0.9");
         Assert.True(Shown("waitIAPPannel"));
@@ -262,6 +267,9 @@ public class ShopTests : ShopGame
         Assert.Equal(1, Lines("[sound] upgrade_audio volume 1"));
         Do("click audioButton", "click fireSpeedButton");
         Assert.Equal(1, Lines("[sound] upgrade_audio volume 0"));
+        Launch(adsReady: false); // GameScene loads again with the sound saved off
+        Do("click fireSpeedButton");
+        Assert.Equal(2, Lines("[sound] upgrade_audio volume 0"));
     }
 
     [Fact]
