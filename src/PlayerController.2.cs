@@ -326,9 +326,9 @@ if (coll.gameObject.tag == "Coin_y" && coll.gameObject.name != "added")
         Vector2[] velBallXL = new Vector2[ballXL.Length];
         i = 0;
         foreach(GameObject ball in ballXL) {
-            ball.GetComponent<Rigidbody2D>().Sleep();
             ball.GetComponent<Rigidbody2D>().gravityScale =0f;
             velBallXL[i] = ball.GetComponent<Rigidbody2D>().velocity;
+            ball.GetComponent<Rigidbody2D>().Sleep();
             ball.GetComponent<Rigidbody2D>().velocity = Vector3.zero;
 
             DOTween.Pause(ball.transform);

@@ -407,11 +407,10 @@ public partial class PlayerController : MonoBehaviour
         s.SetLoops(-1);
 
         Sequence images = DOTween.Sequence();
-        // The starting value is read from the x position but is used for both the Y move and the X
-        // reset.
-        float y = fireTutorial.transform.localPosition.x;
+        // The image moves 250 up from its starting y and jumps back there.
+        float y = fireTutorial.transform.localPosition.y;
         images.Append(fireTutorial.transform.DOLocalMoveY(y + 250, 0.3f).SetEase(Ease.Linear));
-        images.Append(fireTutorial.transform.DOLocalMoveX(y, 0.01f).SetEase(Ease.Linear));
+        images.Append(fireTutorial.transform.DOLocalMoveY(y, 0.01f).SetEase(Ease.Linear));
         images.SetLoops(-1);
     }
 
@@ -471,9 +470,9 @@ public partial class PlayerController : MonoBehaviour
     {
         DateTime dt = DateTime.Today;
         int lastDay = SaveData.GetInstance().GetLastCheckin();
-        // DayOfYear restarts at 1 each January. A last check-in late in the year blocks check-ins
-        // until that day number is passed in the new year.
-        if (dt.DayOfYear > lastDay)
+        // DayOfYear restarts at 1 each January, so any other day number than the last check-in's
+        // is a new day.
+        if (dt.DayOfYear != lastDay)
         {
             SaveData.GetInstance().AddCheckedNum(1);
             SaveData.GetInstance().SetLastCheckin(dt.DayOfYear);

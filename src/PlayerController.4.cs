@@ -311,9 +311,9 @@ public partial class PlayerController : MonoBehaviour {
             }
 
             yield return new WaitForSeconds(3f);
-            // The coroutine restarts itself every 3 s and stops recursing as soon as status leaves
-            // LevelComplete or Continue.
-            yield return StartCoroutine(GenerateBallsStrategy());
+            // The coroutine starts its next round every 3 s and ends, so no chain of waiting
+            // rounds builds up; the rounds stop as soon as status leaves LevelComplete or Continue.
+            StartCoroutine(GenerateBallsStrategy());
 
         }
     }

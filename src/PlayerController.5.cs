@@ -46,7 +46,7 @@ public partial class PlayerController : MonoBehaviour {
             LeftBall = Instantiate(balls[tag - 1], pos, transform.rotation);
         }
         
-        int textMesh = 0;
+        float textMesh = 0;
         // A value of 1 cannot be halved without reaching 0, so each child keeps 1.
         if (int.Parse(originText) == 1)
         {
@@ -95,7 +95,7 @@ public partial class PlayerController : MonoBehaviour {
             RightBall = Instantiate(balls[tag - 1], pos, transform.rotation);
         }
 
-        int textMesh2 = 0;
+        float textMesh2 = 0;
         if (int.Parse(originText) == 1)
         {
             textMesh2 = 1;
@@ -208,8 +208,8 @@ public partial class PlayerController : MonoBehaviour {
         }
 
         int i = 0;
-        // Each pass divides by 1000 in integer steps. For example, 4500 becomes 4 with i = 1 and
-        // is shown as "4.0K". Only i values of 0 and 1 write any text.
+        // Each pass divides by 1000. For example, 4500 becomes 4.5 with i = 1 and is shown as
+        // "4.5K". Only i values of 0 and 1 write any text.
         while (textMesh >= 1000)
         {
             textMesh /= 1000;
@@ -283,9 +283,8 @@ public partial class PlayerController : MonoBehaviour {
             }
             else
             {
-                // The int Range excludes its upper bound, so this gives 1 up to MaxCoinsPerDrop-1.
-                // A cap of 1 still gives 1.
-                rand = Random.Range(1, MaxCoinsPerDrop);
+                // The int Range excludes its upper bound, so this gives 1 up to MaxCoinsPerDrop.
+                rand = Random.Range(1, MaxCoinsPerDrop + 1);
             }
 
             while (rand > 0)

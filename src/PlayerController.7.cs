@@ -120,8 +120,9 @@ public partial class PlayerController : MonoBehaviour {
         {
             if (!coinSequence.IsPlaying())
             {
-                // If the shake is appended to a sequence that has already completed or been
-                // killed, it may not play.
+                // A sequence that has completed or been killed takes no more tweens, so the shake
+                // gets a new one.
+                coinSequence = DOTween.Sequence();
                 coinSequence.Append(Camera.main.transform.DOShakePosition(x, y, 10, 90, false, true));
             }
         }

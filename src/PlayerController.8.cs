@@ -288,7 +288,8 @@ public partial class PlayerController : MonoBehaviour
        menuBottonPannel.transform.DOMove(new Vector3(-menuBottonPannel.GetComponent<RectTransform>().rect.width * 1.5f, menuBottonPannel.transform.position.y, 0), 0.1f);
    }
    /// <summary>
-   /// Swaps the best-score and level displays every 2 s, then restarts itself for an endless cycle.
+   /// Swaps the best-score and level displays every 2 s, then starts the next cycle and keeps its
+   /// handle in bonusRoutine, so that hideMenuPannelAnimation stops the cycle that is running.
    /// </summary>
    IEnumerator levelShinning()
    {
@@ -298,7 +299,7 @@ public partial class PlayerController : MonoBehaviour
        yield return new WaitForSeconds(2);
        menuBest1.SetActive(true);
        menuLevel1.gameObject.SetActive(false);
-       yield return StartCoroutine(levelShinning());
+       bonusRoutine = StartCoroutine(levelShinning());
    }
    //广告成功后的回调
    private void rewardSuccess()

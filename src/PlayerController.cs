@@ -230,8 +230,9 @@ public partial class PlayerController : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        // The activity class and its current activity are looked up once at startup; this runs on
-        // Android only, since AndroidJavaClass needs the Android Java runtime.
+        // The activity class and its current activity are looked up once at startup. The game runs
+        // on Android only: AndroidJavaClass needs the Android Java runtime, and the ad and analytics
+        // calls use javaActivity unchecked.
         playerActivityClass = new AndroidJavaClass("net.sellania.game.ballbattle.ui.UnityPlayerActivity");
         javaActivity = playerActivityClass.GetStatic<AndroidJavaObject>("currentActivity");
 

@@ -173,7 +173,8 @@ namespace UnityEngine
 
         /// <summary>A force acts over one physics step of 0.02 s.</summary>
         public void AddForce(Vector2 force) { velocity = velocity + force * (0.02f / mass); }
-        public void Sleep() { }
+        /// <summary>A body put to sleep keeps no velocity.</summary>
+        public void Sleep() { velocity = Vector2.zero; }
     }
 
     public class Collider2D : Behaviour { }

@@ -215,6 +215,18 @@ public class PlayRuleTests : GameTest
     }
 
     [Fact]
+    public void AStartedRunStopsTheMenusBestAndLevelSwap()
+    {
+        Launch();
+        Data.thealthProdect = true;
+        UnityEngine.SceneManagement.SceneManager.LoadScene("GameScene");
+        Do("wait 5", "tap 540 960"); // the swap is in its second cycle
+        bool best = Player.menuBest1.activeSelf;
+        Do("wait 2");
+        Assert.Equal(best, Player.menuBest1.activeSelf);
+    }
+
+    [Fact]
     public void ATapOnAMenuButtonStartsNoRun()
     {
         Launch();
@@ -281,5 +293,15 @@ public class PlayRuleTests : GameTest
         Assert.Equal(shines, Log.ToString().Contains("[sound] coin_hit"));
         Do("wait 0.5"); // the flash is over
         Assert.Null(GameObject.Find("shine"));
+    }
+
+    [Fact]
+    public void AnExtraLargeBallKeepsItsVelocityThroughTheGameOverFreeze()
+    {
+        Save.SetFirePower(2500);
+        Launch(seed: 11);
+        Do(StartAndHold);
+        Do("trigger fire Ball_m", "wait 3", "collide Quad Ball_xl", "trigger Player Ball_xl", "wait 1.3");
+        Assert.Equal(8f, Session.Find("Ball_xl").GetComponent<Rigidbody2D>().velocity.y);
     }
 }

@@ -224,10 +224,12 @@ public class ShopRuleTests : ShopGame
         Assert.Equal(clouds, Count("Cloud"));
     }
 
-    [Fact]
-    public void ANewDayChecksInOnce()
+    [Theory]
+    [InlineData(-1)] // yesterday
+    [InlineData(1)] // a later day number: a check-in late in last December
+    public void ANewDayChecksInOnce(int lastDay)
     {
-        Save.SetLastCheckin(Today - 1);
+        Save.SetLastCheckin(Today + lastDay);
         Launch();
         Assert.Equal(1, Save.GetCheckedNum());
         Assert.Equal(Today, Save.GetLastCheckin());

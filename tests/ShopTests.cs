@@ -51,6 +51,8 @@ public class ShopTests : ShopGame
         Assert.Equal(LevelComplete, Player.status);
         Assert.Equal(Color.white, Player.playerBody.GetComponent<SpriteRenderer>().color);
         Assert.DoesNotContain("GameOverPannel", Screen);
+        Do("trigger Player " + Ball); // the next death shakes the camera again
+        Assert.NotEqual(new Vector3(0, 0, -10), Camera.main.transform.position);
     }
 
     [Fact]
