@@ -257,9 +257,9 @@ public class BoundryController : MonoBehaviour
 					//　カウント処理
 					GameData.GetInstance().destroycount++;
 					SaveData.GetInstance().AddBlastBallNum(1);
-					if (GameData.GetInstance().Q)
+					if (GameData.GetInstance().levelUIEnabled)
 					{
-						GameData.GetInstance().destroycountQ++;
+						GameData.GetInstance().levelProgress++;
 					}
 
 					// Two hits on the same ball in one frame share a position, so comparing with
@@ -268,7 +268,7 @@ public class BoundryController : MonoBehaviour
 					if (GameData.GetInstance().posion != _posion)
 					{
 						player.GetComponent<PlayerController>().SpawnCoins(_posion);
-						if (GameData.GetInstance().Q)
+						if (GameData.GetInstance().levelUIEnabled)
 						{
 							player.GetComponent<PlayerController>().UpdateLevelProgress();
 						}

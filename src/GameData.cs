@@ -17,45 +17,24 @@ public class GameData
 	public static GameData Instance = null;
 
 	public enum RewardType { Continue, Upgrade, Offline, Bonus, Gift }
-	public enum AdsType { Continue, Upgrade }
-	public enum Status { OFFLINE, BONUS, HALLOWEEN }
 
-	/// <summary>
-	/// What the reward ad being shown pays for; typeAds and status are views of this one value.
-	/// </summary>
+	/// <summary>What the reward ad being shown pays for.</summary>
 	public RewardType rewardType;
 
-	public AdsType typeAds
-	{
-		get { return rewardType == RewardType.Upgrade ? AdsType.Upgrade : AdsType.Continue; }
-		set { rewardType = value == AdsType.Upgrade ? RewardType.Upgrade : RewardType.Continue; }
-	}
-
-	public Status status
-	{
-		get { return rewardType == RewardType.Offline ? Status.OFFLINE : rewardType == RewardType.Bonus ? Status.BONUS : Status.HALLOWEEN; }
-		set { rewardType = value == Status.OFFLINE ? RewardType.Offline : value == Status.BONUS ? RewardType.Bonus : RewardType.Gift; }
-	}
-
-	/// <summary>The upgrades are offered free for an ad; ifFromUpgradeAd is the same flag.</summary>
+	/// <summary>The upgrades are offered free for an ad.</summary>
 	public bool isFreeUpgrade;
-	public bool ifFromUpgradeAd { get { return isFreeUpgrade; } set { isFreeUpgrade = value; } }
 
-	/// <summary>The settings menu is open; isOpenSetttingPannel is the same flag.</summary>
-	public bool bool_setting;
-	public bool isOpenSetttingPannel { get { return bool_setting; } set { bool_setting = value; } }
+	/// <summary>The settings menu is open.</summary>
+	public bool isSettingOpen;
 
 	/// <summary>The shared sorting counter that each new ball is drawn below.</summary>
 	public int BallSortingOrder;
-	public int CurrentSortingOrder { get { return BallSortingOrder; } set { BallSortingOrder = value; } }
 
-	/// <summary>Small balls popped toward the level; destroycountQ is the same count.</summary>
+	/// <summary>Small balls popped toward the level.</summary>
 	public int levelProgress;
-	public int destroycountQ { get { return levelProgress; } set { levelProgress = value; } }
 
-	/// <summary>The level mode, with its level bar; Q is the same switch.</summary>
+	/// <summary>The level mode, with its level bar.</summary>
 	public bool levelUIEnabled = true;
-	public bool Q { get { return levelUIEnabled; } set { levelUIEnabled = value; } }
 
 	/// <summary>Chance in percent that the upgrades are offered free for an ad.</summary>
 	public int freeUpgradePercent = 30;

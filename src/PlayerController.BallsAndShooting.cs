@@ -117,18 +117,18 @@ public partial class PlayerController : MonoBehaviour {
         // The shared sorting counter is lowered once per ball. The right ball gets counter-1 and
         // the left ball gets counter-2, so every new split draws behind all balls spawned before
         // it.
-        int order = GameData.GetInstance().CurrentSortingOrder - 1;
+        int order = GameData.GetInstance().BallSortingOrder - 1;
 
         RightBall.GetComponent<SpriteRenderer>().sortingOrder = order;
         RightBall.GetComponentInChildren<TextMeshPro>().sortingOrder = order;
         // The counter is written back before the second decrement so that the left ball gets its
         // own, lower order.
-        GameData.GetInstance().CurrentSortingOrder = order;
+        GameData.GetInstance().BallSortingOrder = order;
 
-        order = GameData.GetInstance().CurrentSortingOrder - 1;
+        order = GameData.GetInstance().BallSortingOrder - 1;
         LeftBall.GetComponent<SpriteRenderer>().sortingOrder = order;
         LeftBall.GetComponentInChildren<TextMeshPro>().sortingOrder = order;
-        GameData.GetInstance().CurrentSortingOrder = order;
+        GameData.GetInstance().BallSortingOrder = order;
 
         // The look is chosen by the value's share of getPay(), in tenths. For example, with a pay
         // of 50 each tenth is 5, so a value of 12 (above 10 and up to 15) gets index 2. The bands

@@ -261,7 +261,7 @@ public partial class PlayerController : MonoBehaviour
         }
         // Slides the bottom panel 1.5 widths past the left edge so it is fully off screen.
         menuBottonPannel.transform.DOMove(new Vector3(-menuBottonPannel.GetComponent<RectTransform>().rect.width * 1.5f, menuBottonPannel.transform.position.y, 0), 0.1f);
-        if (GameData.GetInstance().isOpenSetttingPannel)
+        if (GameData.GetInstance().isSettingOpen)
         {
             // An open settings panel is closed through its own click handler before the menu
             // leaves.

@@ -271,7 +271,7 @@ public partial class PlayerController : MonoBehaviour
 
     public void bonusButtonClick()
     {
-        GameData.GetInstance().status = GameData.Status.BONUS;
+        GameData.GetInstance().rewardType = GameData.RewardType.Bonus;
         // StopCoroutine throws ArgumentNullException (or errors) if no timer was ever started.
         StopCoroutine(tutorialCoroutine);
 
@@ -531,7 +531,7 @@ public partial class PlayerController : MonoBehaviour
 
     public void watchButtonClick()
     {
-        GameData.GetInstance().status = GameData.Status.HALLOWEEN;
+        GameData.GetInstance().rewardType = GameData.RewardType.Gift;
         giftPannel.SetActive(false);
         javaActivity.Call("sendToRemoteAds", "button_reward_halloween_click");
         javaActivity.Call("showReward", "ad_reward_halloween_show", "ad_reward_halloween_click");
@@ -645,7 +645,7 @@ public partial class PlayerController : MonoBehaviour
 
     public void doubleCollectButtonClick()
     {
-        GameData.GetInstance().status = GameData.Status.OFFLINE;
+        GameData.GetInstance().rewardType = GameData.RewardType.Offline;
 
         javaActivity.Call("sendToRemoteAds", "button_reward_offline_click");
         javaActivity.Call("showReward", "ad_reward_offline_show", "ad_reward_offline_click");

@@ -189,11 +189,11 @@ public partial class PlayerController : MonoBehaviour
 
     public void settingClick()
     {
-        // bool_setting is the open state. Each click flips it and runs the matching open or close
+        // isSettingOpen is the open state. Each click flips it and runs the matching open or close
         // tween.
-        if (!GameData.GetInstance().bool_setting)
+        if (!GameData.GetInstance().isSettingOpen)
         {
-            GameData.GetInstance().bool_setting = true;
+            GameData.GetInstance().isSettingOpen = true;
 
             // The offsets are in multiples of the settings button's rect height, scaled by
             // Screen.height/960 to turn layout units into screen pixels. Audio sits 1.2 heights
@@ -206,7 +206,7 @@ public partial class PlayerController : MonoBehaviour
         }
         else
         {
-            GameData.GetInstance().bool_setting = false;
+            GameData.GetInstance().isSettingOpen = false;
 
             // Closing moves everything back onto the settings button and matches the background
             // scale to the button, which hides the panel behind it.
@@ -286,9 +286,9 @@ public partial class PlayerController : MonoBehaviour
     {
         // On the ad path no coins change hands here. notificationText records which upgrade to
         // grant once the reward comes back through ApplyPendingUpgrade.
-        if(GameData.GetInstance().ifFromUpgradeAd) {
+        if(GameData.GetInstance().isFreeUpgrade) {
             notificationText = "speed";
-            GameData.GetInstance().typeAds = GameData.AdsType.Upgrade;
+            GameData.GetInstance().rewardType = GameData.RewardType.Upgrade;
 
             javaActivity.Call("sendToRemoteAds", new object[1]{"button_reward_upgrade_click"});
 
@@ -324,9 +324,9 @@ public partial class PlayerController : MonoBehaviour
 
     public void upgradeFirePower()
     {
-        if(GameData.GetInstance().ifFromUpgradeAd) {
+        if(GameData.GetInstance().isFreeUpgrade) {
             notificationText = "power";
-            GameData.GetInstance().typeAds = GameData.AdsType.Upgrade;
+            GameData.GetInstance().rewardType = GameData.RewardType.Upgrade;
 			
 			javaActivity.Call("sendToRemoteAds", new object[1]{"button_reward_upgrade_click"});
 			
@@ -359,9 +359,9 @@ public partial class PlayerController : MonoBehaviour
 
     public void upgradeCoinsRate()
     {
-        if(GameData.GetInstance().ifFromUpgradeAd) {
+        if(GameData.GetInstance().isFreeUpgrade) {
             notificationText = "coin";
-            GameData.GetInstance().typeAds = GameData.AdsType.Upgrade;
+            GameData.GetInstance().rewardType = GameData.RewardType.Upgrade;
 			
 			javaActivity.Call("sendToRemoteAds", new object[1]{"button_reward_upgrade_click"});
 			
@@ -393,9 +393,9 @@ public partial class PlayerController : MonoBehaviour
 
     public void upgradeOfflineEaring()
     {
-        if(GameData.GetInstance().ifFromUpgradeAd) {
+        if(GameData.GetInstance().isFreeUpgrade) {
             notificationText = "offline";
-            GameData.GetInstance().typeAds = GameData.AdsType.Upgrade;
+            GameData.GetInstance().rewardType = GameData.RewardType.Upgrade;
 			
 			javaActivity.Call("sendToRemoteAds", new object[1]{"button_reward_upgrade_click"});
 			
@@ -479,7 +479,7 @@ public partial class PlayerController : MonoBehaviour
         // The status is set before the ad is requested. Play only returns to LevelComplete
         // after the blink in continuePlay.
         status = GameStatus.Continue;
-        GameData.GetInstance().typeAds = GameData.AdsType.Continue;
+        GameData.GetInstance().rewardType = GameData.RewardType.Continue;
 
         javaActivity.Call("sendToRemoteAds", new object[1]{"button_reward_continue_click"});
 

@@ -62,7 +62,7 @@ public class ShopRuleTests : ShopGame
         Assert.Equal("10%", TextOf("coinsRateValue"));
         Assert.Equal("1", TextOf("coinsRatePrice"));
         Assert.Contains("button coinsRateButton: off", Screen);
-        Assert.False(Data.ifFromUpgradeAd);
+        Assert.False(Data.isFreeUpgrade);
     }
 
     [Theory]
