@@ -89,7 +89,7 @@ public class BoundryController : MonoBehaviour
 			// finished.
 			coll.gameObject.transform.DOShakeScale(0.012f, 0.12f, 10, 90, true).SetDelay(0.012f);
 
-			float _life = player.GetComponent<PlayerController>().getPay();
+			float _life = player.GetComponent<PlayerController>().GetMaxBallNumber();
 			Sprite[] _sprites = player.GetComponent<PlayerController>().sprites;
 			Sprite[] _sprites1 = player.GetComponent<PlayerController>().sprites1;
 			Sprite[] _sprites2 = player.GetComponent<PlayerController>().sprites2;
@@ -174,8 +174,8 @@ public class BoundryController : MonoBehaviour
 
 			//残り数に応じて色を変化させる
 			int _index = 0;
-			// Colour bands are tenths of getPay: with life 100, remaining 35 falls in (30, 40]
-			// and gets index 3, while 75 falls in (60, 80] and gets index 5.
+			// Colour bands are tenths of GetMaxBallNumber: with life 100, remaining 35 falls in
+			// (30, 40] and gets index 3, while 75 falls in (60, 80] and gets index 5.
 			if (_remaining >= 0
 				&& _remaining <= _life / 10)
 			{

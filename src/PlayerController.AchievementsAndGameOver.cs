@@ -239,7 +239,7 @@ public partial class PlayerController : MonoBehaviour {
                 // At least one coin per pickup for a non-negative rate: rate 0 gives ceil(0.9) =
                 // 1, rate 100 gives ceil(1.9) = 2, and rate 500 gives ceil(5.9) = 6.
                 int addCoin = (int)Mathf.Ceil(SaveData.GetInstance().GetCoinsRate() * 0.01f + 0.9f);
-                cloudIndex +=addCoin;
+                runCoins +=addCoin;
 
                 GotCoinAnmation(coll.gameObject, addCoin);
 
@@ -252,7 +252,7 @@ if (coll.gameObject.tag == "Coin_y" && coll.gameObject.name != "added")
                 coll.gameObject.name = "added";
                 AudioManager.Instance.PlayCoinAudio();
                 int addCoin = (int)Mathf.Ceil(SaveData.GetInstance().GetCoinsRate() * 0.01f + 0.9f);
-                cloudIndex +=addCoin;
+                runCoins +=addCoin;
                 GotCoinAnmation(coll.gameObject, addCoin);
                 AddCoins(addCoin);    
             }

@@ -8,10 +8,10 @@ public partial class PlayerController : MonoBehaviour {
 
     private void FireBodyAnimationStart()
     {
-        bodySequence2 = DOTween.Sequence();
+        fireBodySequence = DOTween.Sequence();
 
-        bodySequence2.Append(playerBody.transform.DOMoveY(playerStartY - 0.1f, 0.08f));
-        bodySequence2.Append(playerBody.transform.DOMoveY(playerStartY, 0.08f));
+        fireBodySequence.Append(playerBody.transform.DOMoveY(playerStartY - 0.1f, 0.08f));
+        fireBodySequence.Append(playerBody.transform.DOMoveY(playerStartY, 0.08f));
     }
 
     /// <summary>
@@ -21,7 +21,7 @@ public partial class PlayerController : MonoBehaviour {
     private void FireBodyAnimationStop()
     {
         playerBody.transform.DOKill();
-        bodySequence2.Pause();
+        fireBodySequence.Pause();
     }
 
     /// <summary>
@@ -145,16 +145,16 @@ public partial class PlayerController : MonoBehaviour {
         {
             cloudOne.SetActive(true);
             cloudTwo.SetActive(true);
-            bodyPreviewObject.SetActive(true);
+            cloudThree.SetActive(true);
             cloudOne.GetComponent<SpriteRenderer>().sprite = cloudsSprites[tag * 3];
             cloudTwo.GetComponent<SpriteRenderer>().sprite = cloudsSprites[tag * 3 + 1];
-            bodyPreviewObject.GetComponent<SpriteRenderer>().sprite = cloudsSprites[tag * 3 + 2];
+            cloudThree.GetComponent<SpriteRenderer>().sprite = cloudsSprites[tag * 3 + 2];
         }
         else
         {
             cloudOne.SetActive(false);
             cloudTwo.SetActive(false);
-            bodyPreviewObject.SetActive(false);
+            cloudThree.SetActive(false);
         }
     }
 
@@ -172,7 +172,7 @@ public partial class PlayerController : MonoBehaviour {
         // which assumes the camera is centred horizontally on x = 0.
         Vector3 right180 = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
 
-        bodyPreviewObject = Instantiate(Clouds[tag * 3 + 2], new Vector3(-right180.x - Clouds[tag * 3 + 2].transform.localScale.x * 3, Random.Range((right180.y / 3f) * 2f, right180.y), Clouds[tag * 3 + 2].transform.position.z), Clouds[tag * 3 + 2].transform.rotation);
+        cloudThree = Instantiate(Clouds[tag * 3 + 2], new Vector3(-right180.x - Clouds[tag * 3 + 2].transform.localScale.x * 3, Random.Range((right180.y / 3f) * 2f, right180.y), Clouds[tag * 3 + 2].transform.position.z), Clouds[tag * 3 + 2].transform.rotation);
         cloudTwo = Instantiate(Clouds[tag * 3 + 1], new Vector3(-right180.x - Clouds[tag * 3 + 1].transform.localScale.x * 2, Random.Range((right180.y / 3f) * 2f, right180.y), Clouds[tag * 3 + 1].transform.position.z), Clouds[tag * 3 + 1].transform.rotation);
         cloudOne = Instantiate(Clouds[tag * 3], new Vector3(-right180.x - Clouds[tag * 3].transform.localScale.x * 2, Random.Range((right180.y / 3f) * 2f, right180.y), Clouds[tag * 3].transform.position.z), Clouds[tag * 3].transform.rotation);
 
@@ -182,13 +182,13 @@ public partial class PlayerController : MonoBehaviour {
         {
             cloudOne.SetActive(true);
             cloudTwo.SetActive(true);
-            bodyPreviewObject.SetActive(true);
+            cloudThree.SetActive(true);
         }
         else
         {
             cloudOne.SetActive(false);
             cloudTwo.SetActive(false);
-            bodyPreviewObject.SetActive(false);
+            cloudThree.SetActive(false);
         }
 
         int random1 = Random.Range(50, 80);
@@ -200,14 +200,14 @@ public partial class PlayerController : MonoBehaviour {
         yield return new WaitForSeconds(Random.Range(0, 15));
 
         int random3 = Random.Range(70, 90);
-        bodyPreviewObject.transform.DOMoveX(right180.x + bodyPreviewObject.transform.localScale.x * 3, random3);
+        cloudThree.transform.DOMoveX(right180.x + cloudThree.transform.localScale.x * 3, random3);
 
         int temp = Mathf.Max(random1, random2);
 
         // Waits for the longest drift, from 50 to 99 seconds, before destroying; the random delays
         // of up to 14 seconds between starts are not included in this wait.
         yield return new WaitForSeconds(Mathf.Max(temp, random3));
-        Destroy(bodyPreviewObject);
+        Destroy(cloudThree);
         Destroy(cloudTwo);
         Destroy(cloudOne);
         Debug.Log("CloudAnimation2 " + tag);
@@ -574,7 +574,7 @@ public partial class PlayerController : MonoBehaviour {
 
         if (tag == 1)
         {
-            ParticleManager.Instance.SakuraParticleAnimation(particleDelay);
+            ParticleManager.Instance.SakuraParticleAnimation(screenTopY);
         }
         else
         {
@@ -641,7 +641,7 @@ public partial class PlayerController : MonoBehaviour {
 
         if (tag == 1)
         {
-            ParticleManager.Instance.SakuraParticleAnimation(particleDelay);
+            ParticleManager.Instance.SakuraParticleAnimation(screenTopY);
         }
         else
         {

@@ -130,42 +130,42 @@ public partial class PlayerController : MonoBehaviour {
         LeftBall.GetComponentInChildren<TextMeshPro>().sortingOrder = order;
         GameData.GetInstance().BallSortingOrder = order;
 
-        // The look is chosen by the value's share of getPay(), in tenths. For example, with a pay
-        // of 50 each tenth is 5, so a value of 12 (above 10 and up to 15) gets index 2. The bands
-        // widen to two tenths at indices 4 and 5, and anything above 8 tenths gets index 6.
+        // The look is chosen by the value's share of GetMaxBallNumber(), in tenths. For example,
+        // with a max of 50 each tenth is 5, so a value of 12 (above 10 and up to 15) gets index 2.
+        // The bands widen to two tenths at indices 4 and 5, and anything above 8 tenths gets index 6.
         int ballIndex = 0;
         // Only the left value is measured. Both halves share one sprite because their values are
         // equal.
-        if (textMesh > 0 && textMesh <= this.getPay() / 10f)
+        if (textMesh > 0 && textMesh <= GetMaxBallNumber() / 10f)
         {
             ballIndex = 0;
         }
-        else if (textMesh > this.getPay() / 10f && textMesh <= this.getPay() / 10f * 2f)
+        else if (textMesh > GetMaxBallNumber() / 10f && textMesh <= GetMaxBallNumber() / 10f * 2f)
         {
             ballIndex = 1;
         }
-        else if (textMesh > this.getPay() / 10f * 2f && textMesh <= this.getPay() / 10f * 3f)
+        else if (textMesh > GetMaxBallNumber() / 10f * 2f && textMesh <= GetMaxBallNumber() / 10f * 3f)
         {
             ballIndex = 2;
         }
-        else if (textMesh > this.getPay() / 10f * 3f && textMesh <= this.getPay() / 10f * 4f)
+        else if (textMesh > GetMaxBallNumber() / 10f * 3f && textMesh <= GetMaxBallNumber() / 10f * 4f)
         {
             ballIndex = 3;
         }
-        else if (textMesh > this.getPay() / 10f * 4f && textMesh <= this.getPay() / 10f * 6f)
+        else if (textMesh > GetMaxBallNumber() / 10f * 4f && textMesh <= GetMaxBallNumber() / 10f * 6f)
         {
             ballIndex = 4;
         }
-        else if (textMesh > this.getPay() / 10f * 6f && textMesh <= this.getPay() / 10f * 8f)
+        else if (textMesh > GetMaxBallNumber() / 10f * 6f && textMesh <= GetMaxBallNumber() / 10f * 8f)
         {
             ballIndex = 5;
         }
-        else if (textMesh > this.getPay() / 10f * 8f)
+        else if (textMesh > GetMaxBallNumber() / 10f * 8f)
         {
             ballIndex = 6;
         }
 
-        // Values of 2 or less always use the first look, whatever the pay.
+        // Values of 2 or less always use the first look, whatever the max.
         if (textMesh <= 2)
         {
             ballIndex = 0;
@@ -307,35 +307,36 @@ public partial class PlayerController : MonoBehaviour {
     }
 
     /// <summary>
-    /// A ball's capacity grows with distance travelled, fire power and stage. For example, distance
-    /// 100, power 40 and stage 6 gives ceil(2 + 10 + 2) = 14. In events the power and stage terms
-    /// are halved.
+    /// The smallest number of a new ball grows with the score, fire power and stage. For example,
+    /// score 100, power 40 and stage 6 gives ceil(2 + 10 + 2) = 14. In events the power and stage
+    /// terms are halved.
     /// </summary>
-    public float GetBallCapacity()
+    public float GetMinBallNumber()
     {
-        float buildType = SaveData.GetInstance().GetFirePower();
+        float firePower = SaveData.GetInstance().GetFirePower();
         float stageLv = SaveData.GetInstance().GetCurrentLevel();
 
         if (GameData.GetInstance().IsEvent)
         {
-            return Mathf.Ceil(TotalDistance / 50f + buildType / 4f / 2f + stageLv / 3f / 2f);
+            return Mathf.Ceil(totalScore / 50f + firePower / 4f / 2f + stageLv / 3f / 2f);
         }
-        return Mathf.Ceil(TotalDistance / 50f + buildType / 4f + stageLv / 3f);
+        return Mathf.Ceil(totalScore / 50f + firePower / 4f + stageLv / 3f);
     }
     /// <summary>
-    /// This is the value scale the ball looks are banded against. For example, distance 100, power
-    /// 30 and stage 6 gives ceil(10 + 10 + 2) = 22. In events the power and stage terms are halved.
+    /// The largest number of a new ball, and the scale the ball looks are banded against. For
+    /// example, score 100, power 30 and stage 6 gives ceil(10 + 10 + 2) = 22. In events the power
+    /// and stage terms are halved.
     /// </summary>
-    public float getPay()
+    public float GetMaxBallNumber()
     {
-        float buildType = SaveData.GetInstance().GetFirePower();
+        float firePower = SaveData.GetInstance().GetFirePower();
         float stageLv = SaveData.GetInstance().GetCurrentLevel();
 
         if (GameData.GetInstance().IsEvent)
         {
-            return Mathf.Ceil(TotalDistance / 10f + buildType / 3f / 2f + stageLv / 3f / 2f);
+            return Mathf.Ceil(totalScore / 10f + firePower / 3f / 2f + stageLv / 3f / 2f);
         }
-        return Mathf.Ceil(TotalDistance / 10f + buildType / 3f + stageLv / 3f);
+        return Mathf.Ceil(totalScore / 10f + firePower / 3f + stageLv / 3f);
     }
 
     /// <summary>
@@ -430,7 +431,7 @@ public partial class PlayerController : MonoBehaviour {
 
     private void Shooting()
     {
-        float buildType = SaveData.GetInstance().GetFirePower();
+        float firePower = SaveData.GetInstance().GetFirePower();
         // Higher stages shorten shootTime by a tenth of the stage level, down to a floor of 7. For
         // example, fireSpeed 10 at stage 20 gives 8.
         float shootTime = fireSpeed - SaveData.GetInstance().GetCurrentLevel() / 10f;
@@ -448,7 +449,7 @@ public partial class PlayerController : MonoBehaviour {
         // Fire power sets the shot count in bands of 100: 1, 2, 3 or 4 shots, and 5 shots at 400
         // or more (negative values also fall to 5). Every shot spawns just above the player and
         // moves up at 10 units per second.
-        if (buildType >= 0 && buildType < 100)
+        if (firePower >= 0 && firePower < 100)
         {
             GameObject fireTemp = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
             // The spread and scale tween lasts shootTime × 0.0005 seconds, for example 0.0035 s at
@@ -457,7 +458,7 @@ public partial class PlayerController : MonoBehaviour {
             fireTemp.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 10);
 
         }
-        else if (buildType >= 100 && buildType < 200)
+        else if (firePower >= 100 && firePower < 200)
         {
             GameObject fireTemp = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
             GameObject fireTemp1 = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
@@ -473,7 +474,7 @@ public partial class PlayerController : MonoBehaviour {
             fireTemp.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 10);
             fireTemp1.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 10);
         }
-        else if (buildType >= 200 && buildType < 300)
+        else if (firePower >= 200 && firePower < 300)
         {
             GameObject fireTemp = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
             GameObject fireTemp1 = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
@@ -491,7 +492,7 @@ public partial class PlayerController : MonoBehaviour {
             fireTemp1.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 10);
             fireTemp2.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 10);
         }
-        else if (buildType >= 300 && buildType < 400)
+        else if (firePower >= 300 && firePower < 400)
         {
             GameObject fireTemp = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
             GameObject fireTemp1 = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);

@@ -37,7 +37,7 @@ public partial class PlayerController : MonoBehaviour {
     //scoreincrase
     public void AddScore(float score)
 	{
-		TotalDistance += score;
+		totalScore += score;
 
 		// The score label only refreshes while the status is LevelComplete.
 		if(status == GameStatus.LevelComplete)
@@ -76,7 +76,7 @@ public partial class PlayerController : MonoBehaviour {
 	}
 
     void updateScoreUI()
-    { PlayingScore.text = TotalDistance.ToString();
+    { PlayingScore.text = totalScore.ToString();
 		Sequence menuBottomPannelAnimation = DOTween.Sequence();
 		menuBottomPannelAnimation.Append(PlayingScore.transform.DOScale(1.2f, 0.1f));
 		menuBottomPannelAnimation.Append(PlayingScore.transform.DOScale(1f, 0.1f));
@@ -295,7 +295,7 @@ public partial class PlayerController : MonoBehaviour {
                 int ballTotal = 6;
                 // Early in a run (score under 50) at most 5 weighted units are allowed on screen;
                 // afterwards 6.
-                if (TotalDistance < 50f)
+                if (totalScore < 50f)
                 {
                     ballTotal = 5;
                 }
@@ -321,13 +321,13 @@ public partial class PlayerController : MonoBehaviour {
     void PlayerTurnTo(Vector3 pos)
     {
         Vector3 worldPos = Camera.main.ScreenToWorldPoint(pos);
-        menuSequence = DOTween.Sequence();
+        moveSequence = DOTween.Sequence();
         // 超出边界判定
         if (worldPos.x < ScreenHalfWidth - transform.localScale.x / 2)
         {
             if (worldPos.x > -ScreenHalfWidth + transform.localScale.x / 2)
             {
-                menuSequence.Append(transform.DOMove(new Vector3(worldPos.x, transform.position.y, transform.position.z), playerMoveDuration).SetEase(Ease.Linear));
+                moveSequence.Append(transform.DOMove(new Vector3(worldPos.x, transform.position.y, transform.position.z), playerMoveDuration).SetEase(Ease.Linear));
             }
         }
     }
@@ -369,7 +369,7 @@ public partial class PlayerController : MonoBehaviour {
 			}
 			else
 			{
-                number = (int)Random.Range(GetBallCapacity(), getPay());
+                number = (int)Random.Range(GetMinBallNumber(), GetMaxBallNumber());
 			}
 
 			// Below level index 5 only the first two colours are used, whatever the roll.
@@ -381,15 +381,15 @@ public partial class PlayerController : MonoBehaviour {
 		else
 		{
 
-			if (TotalDistance < 50f)
+			if (totalScore < 50f)
             {
                 // Float Range is inclusive, so with score 23 the number falls in [1, 4]; at score
                 // 0 it is always 1.
-                number = Random.Range(1f, Mathf.Ceil(TotalDistance / 10f) + 1f);
+                number = Random.Range(1f, Mathf.Ceil(totalScore / 10f) + 1f);
             }
             else
             {
-                number = Random.Range(GetBallCapacity(), getPay());
+                number = Random.Range(GetMinBallNumber(), GetMaxBallNumber());
             }
 
             int colorRandom = Random.Range(0,100);
@@ -509,31 +509,31 @@ public partial class PlayerController : MonoBehaviour {
 		int nonumber = 0;
         // Sprite index steps with the number as a share of the max: tenths up to 40%, then 20%
         // bands; e.g. with max 100, number 55 gives index 4.
-        if (number >= 0 && number <= getPay() / 10f)
+        if (number >= 0 && number <= GetMaxBallNumber() / 10f)
         {
             nonumber = 0;
         }
-        else if (number > getPay() / 10f && number <= getPay() / 10f * 2f)
+        else if (number > GetMaxBallNumber() / 10f && number <= GetMaxBallNumber() / 10f * 2f)
         {
             nonumber = 1;
         }
-        else if (number > getPay() / 10f * 2f && number <= getPay() / 10f * 3f)
+        else if (number > GetMaxBallNumber() / 10f * 2f && number <= GetMaxBallNumber() / 10f * 3f)
         {
             nonumber = 2;
         }
-        else if (number > getPay() / 10f * 3f && number <= getPay() / 10f * 4f)
+        else if (number > GetMaxBallNumber() / 10f * 3f && number <= GetMaxBallNumber() / 10f * 4f)
         {
             nonumber = 3;
         }
-        else if (number > getPay() / 10f * 4f && number <= getPay() / 10f * 6f)
+        else if (number > GetMaxBallNumber() / 10f * 4f && number <= GetMaxBallNumber() / 10f * 6f)
         {
             nonumber = 4;
         }
-        else if (number > getPay() / 10f * 6f && number <= getPay() / 10f * 8f)
+        else if (number > GetMaxBallNumber() / 10f * 6f && number <= GetMaxBallNumber() / 10f * 8f)
         {
             nonumber = 5;
         }
-        else if (number > getPay() / 10f * 8f)
+        else if (number > GetMaxBallNumber() / 10f * 8f)
         {
             nonumber = 6;
         }

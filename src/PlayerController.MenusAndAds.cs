@@ -231,7 +231,7 @@ public partial class PlayerController : MonoBehaviour
    //展示菜单主界面
     private void showMenuPannelAnimation()
    {
-       // The same flag picks the logo sprite here and decides below whether the bonus routine
+       // The same flag picks the logo sprite here and decides below whether the level swap
        // runs.
        if (GameData.GetInstance().thealthProdect)
        {
@@ -247,9 +247,9 @@ public partial class PlayerController : MonoBehaviour
        menuTutorialPannel.transform.DOMove(new Vector3(Screen.width / 2, menuTutorialPannel.transform.position.y, 0), 0.1f).SetEase(Ease.OutBack);
        if (GameData.GetInstance().thealthProdect)
        {
-           // bonusRoutine is only assigned when the flag is set. The hide path stops it under the
+           // levelSwapRoutine is only assigned when the flag is set. The hide path stops it under the
            // same flag, so the flag must not change between show and hide.
-           bonusRoutine = StartCoroutine(levelShinning());
+           levelSwapRoutine = StartCoroutine(levelShinning());
        }
    }
    //隐藏菜单主界面
@@ -257,7 +257,7 @@ public partial class PlayerController : MonoBehaviour
     {
         if (GameData.GetInstance().thealthProdect)
         {
-            StopCoroutine(bonusRoutine);
+            StopCoroutine(levelSwapRoutine);
         }
         // Slides the bottom panel 1.5 widths past the left edge so it is fully off screen.
         menuBottonPannel.transform.DOMove(new Vector3(-menuBottonPannel.GetComponent<RectTransform>().rect.width * 1.5f, menuBottonPannel.transform.position.y, 0), 0.1f);
@@ -289,7 +289,7 @@ public partial class PlayerController : MonoBehaviour
    }
    /// <summary>
    /// Swaps the best-score and level displays every 2 s, then starts the next cycle and keeps its
-   /// handle in bonusRoutine, so that hideMenuPannelAnimation stops the cycle that is running.
+   /// handle in levelSwapRoutine, so that hideMenuPannelAnimation stops the cycle that is running.
    /// </summary>
    IEnumerator levelShinning()
    {
@@ -299,7 +299,7 @@ public partial class PlayerController : MonoBehaviour
        yield return new WaitForSeconds(2);
        menuBest1.SetActive(true);
        menuLevel1.gameObject.SetActive(false);
-       bonusRoutine = StartCoroutine(levelShinning());
+       levelSwapRoutine = StartCoroutine(levelShinning());
    }
    //广告成功后的回调
    private void rewardSuccess()
@@ -421,12 +421,12 @@ public partial class PlayerController : MonoBehaviour
     {
         if (isReady == "true" || isReady == "True")
         {
-            // With cloudIndex 0 there is nothing to double, so the panel stays hidden even when
-            // the ad is ready. Otherwise the offer is cloudIndex * 2, e.g. 3 shows 6.
-            if (cloudIndex != 0)
+            // With runCoins 0 there is nothing to double, so the panel stays hidden even when
+            // the ad is ready. Otherwise the offer is runCoins * 2, e.g. 3 shows 6.
+            if (runCoins != 0)
             {
                 bonusPanel.gameObject.SetActive(true);
-                uniformCoins(bonusCoinsText, cloudIndex * 2);
+                uniformCoins(bonusCoinsText, runCoins * 2);
             }
             else
             {
@@ -570,8 +570,8 @@ public partial class PlayerController : MonoBehaviour
     {
         if (isReady == "true" || isReady == "True")
         {
-            // The tutorial coroutine is stopped before the interstitial opens.
-            StopCoroutine(tutorialCoroutine);
+            // The auto-return timer is stopped before the interstitial opens.
+            StopCoroutine(autoReturnCoroutine);
             setAdsOpened();
             javaActivity.Call("showInterstitial");
         }

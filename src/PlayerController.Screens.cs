@@ -120,7 +120,7 @@ public partial class PlayerController : MonoBehaviour
             StopCoroutine(counterCoroutine);
         }
 
-        GameOverScore.text = TotalDistance.ToString();
+        GameOverScore.text = totalScore.ToString();
         float bestScore = SaveData.GetInstance().GetBestScore();
         // The scale is read before any pulse starts, but if a pulse from an earlier call is still
         // running this may capture an enlarged scale.
@@ -128,12 +128,12 @@ public partial class PlayerController : MonoBehaviour
         // StopCoroutine with a freshly made IEnumerator does not match the running instance
         // started earlier.
         StopCoroutine(shiningNewRecord(GameOverBestScore, original));
-        // This comparison uses the stored best before SetBestScore overwrites it. A zero distance
+        // This comparison uses the stored best before SetBestScore overwrites it. A zero score
         // never counts as a record.
-        if (TotalDistance > bestScore && TotalDistance != 0)
+        if (totalScore > bestScore && totalScore != 0)
         {
 
-            SaveData.GetInstance().SetBestScore(TotalDistance);
+            SaveData.GetInstance().SetBestScore(totalScore);
             GameOverBestScore.text = LocalizationManager.GetInstance.GetText("NewRecord") + " !";
             StartCoroutine(playNewRecordParticle(Camera.main.ScreenToWorldPoint(GameOverScore.transform.position)));
             StartCoroutine(shiningNewRecord(GameOverBestScore, original));
@@ -145,11 +145,11 @@ public partial class PlayerController : MonoBehaviour
             // seeds it without showing the record effect.
             if (GameData.GetInstance().sessionRecord == 0)
             {
-                GameData.GetInstance().sessionRecord = TotalDistance;
+                GameData.GetInstance().sessionRecord = totalScore;
             }
-            else if (TotalDistance > GameData.GetInstance().sessionRecord && TotalDistance != 0)
+            else if (totalScore > GameData.GetInstance().sessionRecord && totalScore != 0)
             {
-                GameData.GetInstance().sessionRecord = TotalDistance;
+                GameData.GetInstance().sessionRecord = totalScore;
                 GameOverBestScore.text = LocalizationManager.GetInstance.GetText("SessionRecord") + " !";
 
                 StartCoroutine(playNewRecordParticle(Camera.main.ScreenToWorldPoint(GameOverScore.transform.position)));
@@ -160,7 +160,7 @@ public partial class PlayerController : MonoBehaviour
             string scoreRecord = SaveData.GetInstance().GetDailyRecord();
             string currentDate = DateTime.Now.ToLongDateString();
             
-            if (TotalDistance != 0)
+            if (totalScore != 0)
             {
                 // The strings "null" and "0" are the stored markers for no daily record. Either
                 // one sends the run to the first-record branch below.
@@ -173,13 +173,13 @@ public partial class PlayerController : MonoBehaviour
                         // float.Parse uses the current culture. A record saved under a culture
                         // with a different decimal separator can fail to parse or parse to a
                         // different value.
-                        if (TotalDistance > float.Parse(scoreRecord))
+                        if (totalScore > float.Parse(scoreRecord))
                         {
                             GameOverBestScore.text = LocalizationManager.GetInstance.GetText("DailyRecord") + " !";
                             StartCoroutine(playNewRecordParticle(Camera.main.ScreenToWorldPoint(GameOverScore.transform.position)));
                             StartCoroutine(shiningNewRecord(GameOverBestScore, original));
 
-                            SaveData.GetInstance().SetDailyRecord(TotalDistance.ToString());
+                            SaveData.GetInstance().SetDailyRecord(totalScore.ToString());
                             SaveData.GetInstance().SetDailyRecordDay(currentDate);
                         }
                     }
@@ -188,7 +188,7 @@ public partial class PlayerController : MonoBehaviour
                         GameOverBestScore.text = LocalizationManager.GetInstance.GetText("DailyRecord") + " !";
                         StartCoroutine(playNewRecordParticle(Camera.main.ScreenToWorldPoint(GameOverScore.transform.position)));
                         StartCoroutine(shiningNewRecord(GameOverBestScore, original));
-                        SaveData.GetInstance().SetDailyRecord(TotalDistance.ToString());
+                        SaveData.GetInstance().SetDailyRecord(totalScore.ToString());
                         SaveData.GetInstance().SetDailyRecordDay(currentDate);
                     }
                 }
@@ -197,7 +197,7 @@ public partial class PlayerController : MonoBehaviour
                     GameOverBestScore.text = LocalizationManager.GetInstance.GetText("DailyRecord") + " !";
                     StartCoroutine(playNewRecordParticle(Camera.main.ScreenToWorldPoint(GameOverScore.transform.position)));
                     StartCoroutine(shiningNewRecord(GameOverBestScore, original));
-                    SaveData.GetInstance().SetDailyRecord(TotalDistance.ToString());
+                    SaveData.GetInstance().SetDailyRecord(totalScore.ToString());
                     SaveData.GetInstance().SetDailyRecordDay(currentDate);
                 }
             }
@@ -231,7 +231,7 @@ public partial class PlayerController : MonoBehaviour
 
         // The handle is kept so that ResetAutoReturnTimer and bonusButtonClick can act on it.
         // Scene reload happens after 30 s.
-        tutorialCoroutine = StartCoroutine(autoReturnToMainMenu(30));
+        autoReturnCoroutine = StartCoroutine(autoReturnToMainMenu(30));
 
         if (!SaveData.GetInstance().HasNoAds())
         {
@@ -251,11 +251,11 @@ public partial class PlayerController : MonoBehaviour
 
     public void ResetAutoReturnTimer()
     {
-        if (tutorialCoroutine != null)
+        if (autoReturnCoroutine != null)
         {
             // This starts a new 15 s timer without stopping the one in progress, so the earlier
             // timer still fires.
-            tutorialCoroutine = StartCoroutine(autoReturnToMainMenu(15));
+            autoReturnCoroutine = StartCoroutine(autoReturnToMainMenu(15));
         }
     }
     IEnumerator autoReturnToMainMenu(int time)
@@ -273,7 +273,7 @@ public partial class PlayerController : MonoBehaviour
     {
         GameData.GetInstance().rewardType = GameData.RewardType.Bonus;
         // StopCoroutine throws ArgumentNullException (or errors) if no timer was ever started.
-        StopCoroutine(tutorialCoroutine);
+        StopCoroutine(autoReturnCoroutine);
 
         javaActivity.Call("sendToRemoteAds", "button_reward_bonus_click");
         javaActivity.Call("showReward", "ad_reward_bonus_show", "ad_reward_bonus_click");
@@ -288,8 +288,8 @@ public partial class PlayerController : MonoBehaviour
 
     public void CollectDoubleBonus()
     {
-        // The double bonus pays twice cloudIndex and then restarts the shorter auto-return timer.
-        AddCoins(cloudIndex * 2);
+        // The double bonus pays twice runCoins and then restarts the shorter auto-return timer.
+        AddCoins(runCoins * 2);
         bonusPanel.gameObject.SetActive(false);
         StartCoroutine(playOfflineParticle());
 

@@ -490,19 +490,19 @@ public partial class PlayerController : MonoBehaviour
         // RefreshStatusPanels runs before the flag is set, so continuePlay never blinks before the
         // continue setup is done.
         RefreshStatusPanels();
-        isSkinUnlocked = true;
+        isBlinking = true;
     }
 
     private void continuePlay() {
         // This does nothing unless StartBlinking has set the flag.
-        if(isSkinUnlocked) {
-            // Blink schedule: every 0.2 s of the 3 s window the sprites flip once, and
-            // selectedSkinIndex counts the flips. Flip n fires once shakeStrength reaches 0.2*n,
-            // so 3.0 / 0.2 gives about 15 flips.
-            if(shakeStrength >= 0.2*selectedSkinIndex && shakeStrength < 3.0f) {
+        if(isBlinking) {
+            // Blink schedule: every 0.2 s of the 3 s window the sprites flip once, and blinkCount
+            // counts the flips. Flip n fires once blinkTime reaches 0.2*n, so 3.0 / 0.2 gives
+            // about 15 flips.
+            if(blinkTime >= 0.2*blinkCount && blinkTime < 3.0f) {
                 // Even flips hide the player and odd flips show it again, so the sequence starts
                 // on hidden.
-                if(selectedSkinIndex%2 == 0){
+                if(blinkCount%2 == 0){
                     playerBody.GetComponent<SpriteRenderer>().color = Color.clear;
                     leftWheel.GetComponent<SpriteRenderer>().color = Color.clear;
                     rightWheel.GetComponent<SpriteRenderer>().color = Color.clear;    
@@ -511,23 +511,23 @@ public partial class PlayerController : MonoBehaviour
                     leftWheel.GetComponent<SpriteRenderer>().color = Color.white;
                     rightWheel.GetComponent<SpriteRenderer>().color = Color.white;
                 }
-                selectedSkinIndex = selectedSkinIndex + 1;
+                blinkCount = blinkCount + 1;
             }
 
-            shakeStrength = shakeStrength + Time.deltaTime;
+            blinkTime = blinkTime + Time.deltaTime;
             // At 3 s the player is forced back to white, whatever the last flip was. The timer and
             // flip count are reset so the next continue starts its blink from zero.
-            if (shakeStrength >= 3.0f) {
+            if (blinkTime >= 3.0f) {
                 playerBody.GetComponent<SpriteRenderer>().color = Color.white;
                 leftWheel.GetComponent<SpriteRenderer>().color = Color.white;
                 rightWheel.GetComponent<SpriteRenderer>().color = Color.white;
 
-                isSkinUnlocked = false;
+                isBlinking = false;
                 // Play resumes only here, after the blink ends. The status set in
                 // continueButtonClick stays until then.
                 status = GameStatus.LevelComplete;
-                shakeStrength = 0;
-                selectedSkinIndex = 0;
+                blinkTime = 0;
+                blinkCount = 0;
             }
         }
     }

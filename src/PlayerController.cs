@@ -12,7 +12,7 @@ public partial class PlayerController : MonoBehaviour
 
     public float playerMoveDuration;
     private float ScreenHalfWidth;
-    private float particleDelay;
+    private float screenTopY;
 
     public float fireSpeed;
     public GameObject[] balls;
@@ -30,7 +30,7 @@ public partial class PlayerController : MonoBehaviour
     public GameObject PlayPannel;
     public GameObject TutorialPannel;
 
-    private float TotalDistance = 0f;
+    private float totalScore = 0f;
     public Text PlayingScore;
     public Text GameOverScore;
     public Text GameOverBestScore;
@@ -46,7 +46,7 @@ public partial class PlayerController : MonoBehaviour
     public Sprite[] sprites6;
     public GameObject quad;
     private float playerStartY;
-    private int cloudIndex;
+    private int runCoins;
 
     private int MaxCoinsPerDrop = 0;
     private float playTime = 0f;
@@ -82,7 +82,7 @@ public partial class PlayerController : MonoBehaviour
     public Slider gameOverLevelSlider;
     public Text gameOverLevelText;
 
-    private Coroutine tutorialCoroutine;
+    private Coroutine autoReturnCoroutine;
 
     public Text fingerTutorialText;
     public Text upgradeTutorialText;
@@ -113,7 +113,7 @@ public partial class PlayerController : MonoBehaviour
     public Text maxLevel;
 
     private float fireTimer = 0;
-    private Sequence menuSequence;
+    private Sequence moveSequence;
     private GameObject RightBall;
     private GameObject LeftBall;
     private GameObject SpawnedCoin;
@@ -151,10 +151,10 @@ public partial class PlayerController : MonoBehaviour
     public RawImage skinInfo;
     public RawImage playerSkinInfo;
 
-    private bool isSkinUnlocked = false;
-    private float shakeStrength = 0f;
+    private bool isBlinking = false;
+    private float blinkTime = 0f;
 
-    private int selectedSkinIndex;
+    private int blinkCount;
 
     //All in one UI
     public Text bestScoreOrange;
@@ -174,14 +174,14 @@ public partial class PlayerController : MonoBehaviour
     private Sequence skinSequence;
     private Sequence wheelSequence;
     private Sequence bodySequence;
-    private Sequence bodySequence2;
+    private Sequence fireBodySequence;
     public GameObject coinValue;
     private Sequence coinSequence;
     public GameObject[] Clouds;
     public Sprite[] cloudsSprites;
     private GameObject cloudOne;
     private GameObject cloudTwo;
-    private GameObject bodyPreviewObject;
+    private GameObject cloudThree;
     public GameObject waitIAPPannel;
     public GameObject playerSkinPannel;
     public Toggle randomPlayerSkinToggle;
@@ -221,7 +221,7 @@ public partial class PlayerController : MonoBehaviour
     public Text menuLevel1;
     public Sprite[] TitleSprites;
     public Text levelSuccessText;
-    private Coroutine bonusRoutine;
+    private Coroutine levelSwapRoutine;
     public GameObject devPannel;
 
 
@@ -360,7 +360,7 @@ public partial class PlayerController : MonoBehaviour
         ScreenHalfWidth = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x;
         // World-space y of the top screen edge, read from the main camera at start; later screen
         // size changes do not update it.
-        particleDelay = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height, 0)).y;
+        screenTopY = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height, 0)).y;
         GameData.GetInstance().hasGameStarted = false;
         GameData.GetInstance().isPlayerRunning = 0;
 
@@ -375,7 +375,7 @@ public partial class PlayerController : MonoBehaviour
         else
             status = GameStatus.Tutorial;
 
-        TotalDistance = 0f;
+        totalScore = 0f;
         MaxCoinsPerDrop = 0;
         GameData.GetInstance().elapsedTime = 0f;
         
@@ -385,7 +385,7 @@ public partial class PlayerController : MonoBehaviour
 
         GameData.GetInstance().levelCoinNow = 0;
 
-        cloudIndex = 0;
+        runCoins = 0;
 
         // The cloud coroutine is given the saved skin, so clouds match the chosen background from
         // the first frame.

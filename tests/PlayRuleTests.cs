@@ -19,9 +19,9 @@ public class PlayRuleTests : GameTest
     static readonly string[] Sizes = { "Ball_s", "Ball_m", "Ball_l", "Ball_xl" };
 
     [Theory]
-    [InlineData(10, 3, "2", "2", 0, "1")] // band 4 of getPay 4, but 2 or less always has the first look
-    [InlineData(3000, 360, "300", "300", 2, "60")] // getPay 1006: 300 is in (2, 3] tenths
-    [InlineData(3010, 761, "700", "700", 5, "61")] // ceil(60.2) = 61; getPay 1010: (6, 8] tenths
+    [InlineData(10, 3, "2", "2", 0, "1")] // band 4 of GetMaxBallNumber 4, but 2 or less always has the first look
+    [InlineData(3000, 360, "300", "300", 2, "60")] // GetMaxBallNumber 1006: 300 is in (2, 3] tenths
+    [InlineData(3010, 761, "700", "700", 5, "61")] // ceil(60.2) = 61; GetMaxBallNumber 1010: (6, 8] tenths
     [InlineData(3000, 1160, "1100", "1.1K", 6, "60")] // over 8 tenths, and over 1000 shown in K
     public void AHitTakesAndScoresCeilFirePowerOver50AndBandsTheLookByTenthsOfGetPay(int firePower, int number, string left, string shown, int look, string score)
     {
@@ -76,10 +76,10 @@ public class PlayRuleTests : GameTest
         Do("trigger fire Ball_s", "wait 3");
         GameObject ball = Sizes.SelectMany(GameObject.FindGameObjectsWithTag).Single();
         int number = int.Parse(ball.GetComponent<Text>().text);
-        Assert.InRange(number, Player.GetBallCapacity(), Player.getPay());
+        Assert.InRange(number, Player.GetMinBallNumber(), Player.GetMaxBallNumber());
         Assert.Equal(number < 1000 ? number.ToString() : (number / 1000f).ToString("f1") + "K", ball.GetComponentInChildren<TextMeshPro>().text);
-        // The capacity is three quarters of getPay, so the look is band 5 or 6.
-        Assert.Equal("sprites_" + (number > Player.getPay() * 0.8f ? 6 : 5), ball.GetComponent<SpriteRenderer>().sprite.name);
+        // GetMinBallNumber is three quarters of GetMaxBallNumber, so the look is band 5 or 6.
+        Assert.Equal("sprites_" + (number > Player.GetMaxBallNumber() * 0.8f ? 6 : 5), ball.GetComponent<SpriteRenderer>().sprite.name);
     }
 
     [Theory]
