@@ -243,7 +243,7 @@ public partial class PlayerController : MonoBehaviour
                 }
             }else
             {
-                SaveData.GetInstance().GetFireSpeed(SaveData.GetInstance().GetNewUser() - 1);
+                SaveData.GetInstance().SetNewUser(SaveData.GetInstance().GetNewUser() - 1);
             }
 
         }

@@ -998,8 +998,8 @@ public class SaveData
     }
 
     /// <summary>
-    /// Reads "newUser" as an int. When the key is missing, it writes 3 through the int overload of
-    /// GetFireSpeed and returns 3. After that first call the key exists, so IsNewUser returns false
+    /// Reads "newUser" as an int. When the key is missing, it writes 3 through SetNewUser and
+    /// returns 3. After that first call the key exists, so IsNewUser returns false
     /// from then on.
     /// </summary>
     public int GetNewUser()
@@ -1010,17 +1010,16 @@ public class SaveData
         }
         else
         {
-            GetFireSpeed(3);
+            SetNewUser(3);
             return 3;
         }
     }
 
     /// <summary>
-    /// Despite its name, this overload writes to the "newUser" key and does not touch the fireSpeed
-    /// value. IsNewUser only tests whether that key exists, so any call here makes the player count
-    /// as not new.
+    /// Writes the "newUser" key. IsNewUser only tests whether that key exists, so any call here
+    /// makes the player count as not new.
     /// </summary>
-    public void GetFireSpeed(int value)
+    public void SetNewUser(int value)
     {
         PlayerPrefs.SetInt("newUser", value);
     }

@@ -262,7 +262,7 @@ public class ShopRuleTests : ShopGame
     public void AnyNoAdsValueStopsInterstitials()
     {
         Save.SetNoAds("no");
-        Save.GetFireSpeed(0);
+        Save.SetNewUser(0);
         Launch();
         ToGameOver();
         Assert.Equal(0, Lines("isInterstitialReady"));

@@ -212,7 +212,7 @@ public class ShopTests : ShopGame
     [Fact]
     public void J21_RemoveAdsWaitsForTheStoreAndAPurchaseStopsInterstitials()
     {
-        Save.GetFireSpeed(0); // an old player: interstitials are due after each game over
+        Save.SetNewUser(0); // an old player: interstitials are due after each game over
         Launch();
         Do("send BuySuccess noads"); // the Android side never sends the store's answer
         Assert.False(Save.HasNoAds());
@@ -233,7 +233,7 @@ public class ShopTests : ShopGame
     [Fact]
     public void J22_ClosingTheInterstitialRestartsA15sAutoReturn()
     {
-        Save.GetFireSpeed(0);
+        Save.SetNewUser(0);
         Launch();
         ToGameOver();
         Assert.Equal(1, Lines("[android] showInterstitial()"));
