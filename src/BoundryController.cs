@@ -365,7 +365,7 @@ public class PointerUiChecker
 		// raycaster in the scene.
 		PointerEventData eventData = new PointerEventData(EventSystem.current);
 
-		eventData.position = new Vector2(vec.x, vec.y);
+		eventData.position = vec;
 
 		List<RaycastResult> result = new List<RaycastResult>();
 		EventSystem.current.RaycastAll(eventData, result);

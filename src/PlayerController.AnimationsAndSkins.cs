@@ -49,8 +49,8 @@ public partial class PlayerController : MonoBehaviour {
     /// </summary>
     private void GotCoinAnmation(GameObject coin, int coinsNum)
     {
-        GameObject temp;
-        temp = Instantiate(coinValue, coin.transform.position, transform.rotation);
+        GameObject valueLabel;
+        valueLabel = Instantiate(coinValue, coin.transform.position, transform.rotation);
 
         // The counter's screen position is shifted left by its x scale before conversion to world
         // space so the coin lands beside the number.
@@ -65,9 +65,9 @@ public partial class PlayerController : MonoBehaviour {
             Destroy(coin);
         }
         );
-        StartCoroutine(CoinValueAnimation(temp, coinsNum));
-        Sequence temp123 = DOTween.Sequence();
-        temp123.Append(temp.transform.DOMoveY(Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height / 2, 0)).y, 1f));
+        StartCoroutine(CoinValueAnimation(valueLabel, coinsNum));
+        Sequence valueSequence = DOTween.Sequence();
+        valueSequence.Append(valueLabel.transform.DOMoveY(Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height / 2, 0)).y, 1f));
     }
 
 
@@ -170,11 +170,11 @@ public partial class PlayerController : MonoBehaviour {
         tag = SaveData.GetInstance().GetSkin();
         // World position of the top-right screen corner; the negated x is used as the left edge,
         // which assumes the camera is centred horizontally on x = 0.
-        Vector3 right180 = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
+        Vector3 topRight = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
 
-        cloudThree = Instantiate(Clouds[tag * 3 + 2], new Vector3(-right180.x - Clouds[tag * 3 + 2].transform.localScale.x * 3, Random.Range((right180.y / 3f) * 2f, right180.y), Clouds[tag * 3 + 2].transform.position.z), Clouds[tag * 3 + 2].transform.rotation);
-        cloudTwo = Instantiate(Clouds[tag * 3 + 1], new Vector3(-right180.x - Clouds[tag * 3 + 1].transform.localScale.x * 2, Random.Range((right180.y / 3f) * 2f, right180.y), Clouds[tag * 3 + 1].transform.position.z), Clouds[tag * 3 + 1].transform.rotation);
-        cloudOne = Instantiate(Clouds[tag * 3], new Vector3(-right180.x - Clouds[tag * 3].transform.localScale.x * 2, Random.Range((right180.y / 3f) * 2f, right180.y), Clouds[tag * 3].transform.position.z), Clouds[tag * 3].transform.rotation);
+        cloudThree = Instantiate(Clouds[tag * 3 + 2], new Vector3(-topRight.x - Clouds[tag * 3 + 2].transform.localScale.x * 3, Random.Range((topRight.y / 3f) * 2f, topRight.y), Clouds[tag * 3 + 2].transform.position.z), Clouds[tag * 3 + 2].transform.rotation);
+        cloudTwo = Instantiate(Clouds[tag * 3 + 1], new Vector3(-topRight.x - Clouds[tag * 3 + 1].transform.localScale.x * 2, Random.Range((topRight.y / 3f) * 2f, topRight.y), Clouds[tag * 3 + 1].transform.position.z), Clouds[tag * 3 + 1].transform.rotation);
+        cloudOne = Instantiate(Clouds[tag * 3], new Vector3(-topRight.x - Clouds[tag * 3].transform.localScale.x * 2, Random.Range((topRight.y / 3f) * 2f, topRight.y), Clouds[tag * 3].transform.position.z), Clouds[tag * 3].transform.rotation);
 
         // Background indices listed here have no clouds, so their cloud objects are hidden but
         // still animated and destroyed as usual.
@@ -192,15 +192,15 @@ public partial class PlayerController : MonoBehaviour {
         }
 
         int random1 = Random.Range(50, 80);
-        cloudOne.transform.DOMoveX(right180.x + cloudOne.transform.localScale.x * 2, random1);
+        cloudOne.transform.DOMoveX(topRight.x + cloudOne.transform.localScale.x * 2, random1);
         yield return new WaitForSeconds(Random.Range(0, 15));
 
         int random2 = Random.Range(60, 100);
-        cloudTwo.transform.DOMoveX(right180.x + cloudTwo.transform.localScale.x * 2, random2);
+        cloudTwo.transform.DOMoveX(topRight.x + cloudTwo.transform.localScale.x * 2, random2);
         yield return new WaitForSeconds(Random.Range(0, 15));
 
         int random3 = Random.Range(70, 90);
-        cloudThree.transform.DOMoveX(right180.x + cloudThree.transform.localScale.x * 3, random3);
+        cloudThree.transform.DOMoveX(topRight.x + cloudThree.transform.localScale.x * 3, random3);
 
         int temp = Mathf.Max(random1, random2);
 
@@ -473,11 +473,11 @@ public partial class PlayerController : MonoBehaviour {
     /// </summary>
     public void PulseSelectEdge()
     {
-        Vector3 temp = selectPlayerEdge.transform.localScale;
-        Sequence tempAnimation = DOTween.Sequence();
-        tempAnimation.Append(selectPlayerEdge.transform.DOScale(new Vector3(1.05f, 1.05f, 1f), 0.3f));
-        tempAnimation.Append(selectPlayerEdge.transform.DOScale(temp, 0.3f));
-        tempAnimation.SetLoops(-1);
+        Vector3 scale = selectPlayerEdge.transform.localScale;
+        Sequence pulseSequence = DOTween.Sequence();
+        pulseSequence.Append(selectPlayerEdge.transform.DOScale(new Vector3(1.05f, 1.05f, 1f), 0.3f));
+        pulseSequence.Append(selectPlayerEdge.transform.DOScale(scale, 0.3f));
+        pulseSequence.SetLoops(-1);
     }
 
     public void OnRandomSkinToggled(Toggle target)
@@ -599,7 +599,7 @@ public partial class PlayerController : MonoBehaviour {
     void updateSkinBackground()
     {
         int tag = SaveData.GetInstance().GetSkin();
-        float ratio = (float)Screen.height / (float)Screen.width;
+        float ratio = (float)Screen.height / Screen.width;
         // Keeps the quad height and sets width to height divided by the height/width ratio; on a
         // 1920x1080 screen the ratio is about 1.78, so a height of 10 gives a width of about 5.6.
         quad.transform.localScale = new Vector3(quad.transform.localScale.y / ratio, quad.transform.localScale.y, quad.transform.localScale.z);

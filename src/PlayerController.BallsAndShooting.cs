@@ -11,7 +11,6 @@ public partial class PlayerController : MonoBehaviour {
         // frame has finished rendering.
         yield return new WaitForEndOfFrame();
         int current = SaveData.GetInstance().GetSkin();
-        string originText = originBall;
 
         // The skin id chooses which prefab set is used. Ids 8, 9 and 12 share one set, and any id
         // not listed falls back to the default set. The same mapping appears again for the right
@@ -46,23 +45,23 @@ public partial class PlayerController : MonoBehaviour {
             LeftBall = Instantiate(balls[tag - 1], pos, transform.rotation);
         }
         
-        float textMesh = 0;
+        float leftValue = 0;
         // A value of 1 cannot be halved without reaching 0, so each child keeps 1.
-        if (int.Parse(originText) == 1)
+        if (int.Parse(originBall) == 1)
         {
-            textMesh = 1;
+            leftValue = 1;
         }
         else
         {
             // Random.Range with two equal ints returns that int, so each half always gets exactly
             // half the parent value, rounded down by integer division. For example, 7 gives 3 and
             // 3.
-            textMesh = Random.Range(int.Parse(originText) / 2, int.Parse(originText) / 2);
+            leftValue = Random.Range(int.Parse(originBall) / 2, int.Parse(originBall) / 2);
         }
 
         TMP_Text ballTextMesh = LeftBall.GetComponentInChildren<TextMeshPro>();
-        LeftBall.GetComponentInChildren<TextMesh>().text = textMesh.ToString();
-        LeftBall.GetComponent<UnityEngine.UI.Text>().text = textMesh.ToString();
+        LeftBall.GetComponentInChildren<TextMesh>().text = leftValue.ToString();
+        LeftBall.GetComponent<UnityEngine.UI.Text>().text = leftValue.ToString();
         LeftBall.GetComponent<Rigidbody2D>().AddForce(new Vector3(-100, 150, 0));
         LeftBall.transform.DORotate(new Vector3(0, 0, 360), 4, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
 
@@ -95,19 +94,19 @@ public partial class PlayerController : MonoBehaviour {
             RightBall = Instantiate(balls[tag - 1], pos, transform.rotation);
         }
 
-        float textMesh2 = 0;
-        if (int.Parse(originText) == 1)
+        float rightValue = 0;
+        if (int.Parse(originBall) == 1)
         {
-            textMesh2 = 1;
+            rightValue = 1;
         }
         else
         {
-            textMesh2 = Random.Range(int.Parse(originText) / 2, int.Parse(originText) / 2);
+            rightValue = Random.Range(int.Parse(originBall) / 2, int.Parse(originBall) / 2);
         }
 
         TMP_Text ballTextMesh2 = RightBall.GetComponentInChildren<TextMeshPro>();
-        RightBall.GetComponentInChildren<TextMesh>().text = textMesh2.ToString();
-        RightBall.GetComponent<UnityEngine.UI.Text>().text = textMesh2.ToString();
+        RightBall.GetComponentInChildren<TextMesh>().text = rightValue.ToString();
+        RightBall.GetComponent<UnityEngine.UI.Text>().text = rightValue.ToString();
         RightBall.GetComponent<Rigidbody2D>().AddForce(new Vector3(100, 150, 0));
         RightBall.transform.DORotate(new Vector3(0, 0, -360), 4, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
 
@@ -136,37 +135,37 @@ public partial class PlayerController : MonoBehaviour {
         int ballIndex = 0;
         // Only the left value is measured. Both halves share one sprite because their values are
         // equal.
-        if (textMesh > 0 && textMesh <= GetMaxBallNumber() / 10f)
+        if (leftValue > 0 && leftValue <= GetMaxBallNumber() / 10f)
         {
             ballIndex = 0;
         }
-        else if (textMesh > GetMaxBallNumber() / 10f && textMesh <= GetMaxBallNumber() / 10f * 2f)
+        else if (leftValue > GetMaxBallNumber() / 10f && leftValue <= GetMaxBallNumber() / 10f * 2f)
         {
             ballIndex = 1;
         }
-        else if (textMesh > GetMaxBallNumber() / 10f * 2f && textMesh <= GetMaxBallNumber() / 10f * 3f)
+        else if (leftValue > GetMaxBallNumber() / 10f * 2f && leftValue <= GetMaxBallNumber() / 10f * 3f)
         {
             ballIndex = 2;
         }
-        else if (textMesh > GetMaxBallNumber() / 10f * 3f && textMesh <= GetMaxBallNumber() / 10f * 4f)
+        else if (leftValue > GetMaxBallNumber() / 10f * 3f && leftValue <= GetMaxBallNumber() / 10f * 4f)
         {
             ballIndex = 3;
         }
-        else if (textMesh > GetMaxBallNumber() / 10f * 4f && textMesh <= GetMaxBallNumber() / 10f * 6f)
+        else if (leftValue > GetMaxBallNumber() / 10f * 4f && leftValue <= GetMaxBallNumber() / 10f * 6f)
         {
             ballIndex = 4;
         }
-        else if (textMesh > GetMaxBallNumber() / 10f * 6f && textMesh <= GetMaxBallNumber() / 10f * 8f)
+        else if (leftValue > GetMaxBallNumber() / 10f * 6f && leftValue <= GetMaxBallNumber() / 10f * 8f)
         {
             ballIndex = 5;
         }
-        else if (textMesh > GetMaxBallNumber() / 10f * 8f)
+        else if (leftValue > GetMaxBallNumber() / 10f * 8f)
         {
             ballIndex = 6;
         }
 
         // Values of 2 or less always use the first look, whatever the max.
-        if (textMesh <= 2)
+        if (leftValue <= 2)
         {
             ballIndex = 0;
         }
@@ -210,33 +209,33 @@ public partial class PlayerController : MonoBehaviour {
         int i = 0;
         // Each pass divides by 1000. For example, 4500 becomes 4.5 with i = 1 and is shown as
         // "4.5K". Only i values of 0 and 1 write any text.
-        while (textMesh >= 1000)
+        while (leftValue >= 1000)
         {
-            textMesh /= 1000;
+            leftValue /= 1000;
             i++;
         }
         if (i == 0)
         {
-            ballTextMesh.text = textMesh.ToString();
+            ballTextMesh.text = leftValue.ToString();
         }
         else if (i == 1)
         {
-            ballTextMesh.text = textMesh.ToString("f1") + "K";
+            ballTextMesh.text = leftValue.ToString("f1") + "K";
         }
 
         i = 0;
-        while (textMesh2 >= 1000)
+        while (rightValue >= 1000)
         {
-            textMesh2 /= 1000;
+            rightValue /= 1000;
             i++;
         }
         if (i == 0)
         {
-            ballTextMesh2.text = textMesh2.ToString();
+            ballTextMesh2.text = rightValue.ToString();
         }
         else if (i == 1)
         {
-            ballTextMesh2.text = textMesh2.ToString("f1") + "K";
+            ballTextMesh2.text = rightValue.ToString("f1") + "K";
         }
     }
     public void StartSeparateBalls(string originBall, Vector3 pos, int tag)
@@ -250,12 +249,12 @@ public partial class PlayerController : MonoBehaviour {
         // The coin rate adds a tenth of its value to the drop chance, up to 50 points. For
         // example, a rate of 150 gives 15, so a drop happens on 75% of breaks. Any bonus of 40 or
         // more makes every break drop coins.
-        float denpendPow = SaveData.GetInstance().GetCoinsRate() / 10f;
-        if (denpendPow >= 50)
+        float rateBonus = SaveData.GetInstance().GetCoinsRate() / 10f;
+        if (rateBonus >= 50)
         {
-            denpendPow = 50;
+            rateBonus = 50;
         }
-        if (chance >= 0 && chance < (60 + denpendPow))
+        if (chance >= 0 && chance < (60 + rateBonus))
         {
             int rand = 1;
 
@@ -441,17 +440,17 @@ public partial class PlayerController : MonoBehaviour {
             shootTime = 7;
         }
 
-        float temp = 0.1f;
+        float gap = 0.1f;
 
         // The player skin indexes fires directly, so it must stay below the length of fires.
-        int multi = SaveData.GetInstance().GetPlayerSkin();
+        int playerSkin = SaveData.GetInstance().GetPlayerSkin();
 
         // Fire power sets the shot count in bands of 100: 1, 2, 3 or 4 shots, and 5 shots at 400
         // or more (negative values also fall to 5). Every shot spawns just above the player and
         // moves up at 10 units per second.
         if (firePower >= 0 && firePower < 100)
         {
-            GameObject fireTemp = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
             // The spread and scale tween lasts shootTime × 0.0005 seconds, for example 0.0035 s at
             // the floor of 7. The shots therefore reach their lanes almost at once.
             fireTemp.transform.DOScaleX(0.4f, shootTime * 0.0005f);
@@ -460,8 +459,8 @@ public partial class PlayerController : MonoBehaviour {
         }
         else if (firePower >= 100 && firePower < 200)
         {
-            GameObject fireTemp = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
-            GameObject fireTemp1 = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp1 = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
 
             fireTemp.transform.DOScaleX(0.4f, shootTime * 0.0008f);
             // Tween targets are absolute x positions taken from the player at fire time, so the
@@ -476,9 +475,9 @@ public partial class PlayerController : MonoBehaviour {
         }
         else if (firePower >= 200 && firePower < 300)
         {
-            GameObject fireTemp = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
-            GameObject fireTemp1 = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
-            GameObject fireTemp2 = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp1 = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp2 = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
 
             fireTemp.transform.DOScaleX(0.4f, shootTime * 0.0008f);
 
@@ -494,10 +493,10 @@ public partial class PlayerController : MonoBehaviour {
         }
         else if (firePower >= 300 && firePower < 400)
         {
-            GameObject fireTemp = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
-            GameObject fireTemp1 = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
-            GameObject fireTemp2 = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
-            GameObject fireTemp3 = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp1 = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp2 = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp3 = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
 
             fireTemp.transform.DOScaleX(0.4f, shootTime * 0.0008f);
             fireTemp.transform.DOMoveX(transform.position.x - 0.06f, shootTime * 0.0008f);
@@ -518,11 +517,11 @@ public partial class PlayerController : MonoBehaviour {
         }
         else
         {
-            GameObject fireTemp = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
-            GameObject fireTemp1 = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
-            GameObject fireTemp2 = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
-            GameObject fireTemp3 = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
-            GameObject fireTemp4 = Instantiate(fires[multi], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[multi].transform.localScale.y / 2 + temp, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp1 = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp2 = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp3 = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
+            GameObject fireTemp4 = Instantiate(fires[playerSkin], new Vector3(transform.position.x, transform.position.y + transform.localScale.y / 2 + fires[playerSkin].transform.localScale.y / 2 + gap, transform.position.z + 0.1f), transform.rotation);
 
             // The five-shot pattern uses thinner shots (0.35) and lanes 0.1 apart so the wider
             // spread stays compact.

@@ -14,8 +14,8 @@ public partial class PlayerController : MonoBehaviour {
         // The offline reward is credited doubled.
         AddCoins(earnedCoins * 2);
         // Resetting the timestamp starts the next offline period from now.
-        string earningNumberStr = SaveData.GetInstance().GetUnixTimeNow();
-        SaveData.GetInstance().SetTimeStamp(earningNumberStr);
+        string currentTime = SaveData.GetInstance().GetUnixTimeNow();
+        SaveData.GetInstance().SetTimeStamp(currentTime);
         RefreshStatusPanels();
         StartCoroutine(playOfflineParticle());
         StartCoroutine(disactiveOfflinePannel());
@@ -77,22 +77,22 @@ public partial class PlayerController : MonoBehaviour {
 
     void updateScoreUI()
     { PlayingScore.text = totalScore.ToString();
-		Sequence menuBottomPannelAnimation = DOTween.Sequence();
-		menuBottomPannelAnimation.Append(PlayingScore.transform.DOScale(1.2f, 0.1f));
-		menuBottomPannelAnimation.Append(PlayingScore.transform.DOScale(1f, 0.1f));
+		Sequence scoreSequence = DOTween.Sequence();
+		scoreSequence.Append(PlayingScore.transform.DOScale(1.2f, 0.1f));
+		scoreSequence.Append(PlayingScore.transform.DOScale(1f, 0.1f));
 	}
 
 	void updateCoinUI()
 	{
         var currency = SaveData.GetInstance().GetCurrentCoins();
-		int factorial = 0;
+		int thousands = 0;
 		// The f2 round-trip makes values that would display as 1000.00 roll over to the next
 		// suffix; e.g. 999.996 becomes 1.00K rather than 1000.00.
 		while((float.Parse(currency.ToString("f2")) >= 1000))
 		{
             
 			currency = currency / 1000;
-			factorial++;
+			thousands++;
            
 		}
 		
@@ -107,37 +107,37 @@ public partial class PlayerController : MonoBehaviour {
              xFloat= Screen.width - 66;
         }
 		
-		if (factorial == 0)
+		if (thousands == 0)
 		{
 			coinText.transform.position = new Vector3(Screen.width - 10, coinText.transform.position.y, coinText.transform.position.z);
 			coinText.text = currency.ToString();
 		}
 		
-		else if (factorial == 1)
+		else if (thousands == 1)
 		{
 			coinText.transform.position = new Vector3(xFloat, coinText.transform.position.y, coinText.transform.position.z);
 			coinText.text = currency.ToString("f2") + "K";
 		}
 			
-		else if (factorial == 2)
+		else if (thousands == 2)
 		{
 			coinText.transform.position = new Vector3(xFloat, coinText.transform.position.y, coinText.transform.position.z);
 			coinText.text = currency.ToString("f2") + "M";
 		}
 		
-		else if (factorial == 3)
+		else if (thousands == 3)
 		{
 			coinText.transform.position = new Vector3(xFloat, coinText.transform.position.y, coinText.transform.position.z);
 			coinText.text = currency.ToString("f2") + "KM";
 		}
 			
-		else if (factorial ==  4)
+		else if (thousands ==  4)
 		{
 			coinText.transform.position = new Vector3(xFloat - 10, coinText.transform.position.y, coinText.transform.position.z);
 			coinText.text = currency.ToString("f2") + "MM";
 		}
 
-		else if (factorial >= 5)
+		else if (thousands >= 5)
 		{
 			coinText.transform.position = new Vector3(Screen.width - 10, coinText.transform.position.y, coinText.transform.position.z);
 			coinText.text = "INF";
@@ -506,90 +506,90 @@ public partial class PlayerController : MonoBehaviour {
 
 		currentBall.GetComponent<SpriteRenderer>().size = new Vector2(currentBall.transform.localScale.x,currentBall.transform.localScale.y);
 		// skin zifu
-		int nonumber = 0;
+		int ballIndex = 0;
         // Sprite index steps with the number as a share of the max: tenths up to 40%, then 20%
         // bands; e.g. with max 100, number 55 gives index 4.
         if (number >= 0 && number <= GetMaxBallNumber() / 10f)
         {
-            nonumber = 0;
+            ballIndex = 0;
         }
         else if (number > GetMaxBallNumber() / 10f && number <= GetMaxBallNumber() / 10f * 2f)
         {
-            nonumber = 1;
+            ballIndex = 1;
         }
         else if (number > GetMaxBallNumber() / 10f * 2f && number <= GetMaxBallNumber() / 10f * 3f)
         {
-            nonumber = 2;
+            ballIndex = 2;
         }
         else if (number > GetMaxBallNumber() / 10f * 3f && number <= GetMaxBallNumber() / 10f * 4f)
         {
-            nonumber = 3;
+            ballIndex = 3;
         }
         else if (number > GetMaxBallNumber() / 10f * 4f && number <= GetMaxBallNumber() / 10f * 6f)
         {
-            nonumber = 4;
+            ballIndex = 4;
         }
         else if (number > GetMaxBallNumber() / 10f * 6f && number <= GetMaxBallNumber() / 10f * 8f)
         {
-            nonumber = 5;
+            ballIndex = 5;
         }
         else if (number > GetMaxBallNumber() / 10f * 8f)
         {
-            nonumber = 6;
+            ballIndex = 6;
         }
 
         // Numbers of 2 or less always use the first sprite, overriding the band above.
         if (number <= 2)
         {
-            nonumber = 0;
+            ballIndex = 0;
         }
 
 
         if (shape == 8 || shape == 9 || shape == 12){
-			currentBall.GetComponent<SpriteRenderer>().sprite = sprites2[nonumber];
+			currentBall.GetComponent<SpriteRenderer>().sprite = sprites2[ballIndex];
 		}
 		else if(shape == 1)
 		{
-			currentBall.GetComponent<SpriteRenderer>().sprite = sprites4[nonumber];
+			currentBall.GetComponent<SpriteRenderer>().sprite = sprites4[ballIndex];
 		}
 		else if(shape == 2)
 		{
-			currentBall.GetComponent<SpriteRenderer>().sprite = sprites1[nonumber];
+			currentBall.GetComponent<SpriteRenderer>().sprite = sprites1[ballIndex];
 		}
 		else if(shape == 4)
 		{
-			currentBall.GetComponent<SpriteRenderer>().sprite = sprites5[nonumber];
+			currentBall.GetComponent<SpriteRenderer>().sprite = sprites5[ballIndex];
 		}
         else if(shape == 11)
         {
-            currentBall.GetComponent<SpriteRenderer>().sprite = sprites6[nonumber];
+            currentBall.GetComponent<SpriteRenderer>().sprite = sprites6[ballIndex];
         }
         else if (shape == 15)
         {
-            currentBall.GetComponent<SpriteRenderer>().sprite = sprites3[nonumber];
+            currentBall.GetComponent<SpriteRenderer>().sprite = sprites3[ballIndex];
         }
         else
         {
-            currentBall.GetComponent<SpriteRenderer>().sprite = sprites[nonumber];
+            currentBall.GetComponent<SpriteRenderer>().sprite = sprites[ballIndex];
         }
 
         // 颜色+数字
-        int factorial = 0;
+        int thousands = 0;
 
         // Only the K suffix is produced; a number reaching a million leaves textNumber unchanged
         // from the prefab.
         while (number >= 1000)
         {
             number = number / 1000;
-            factorial++;
+            thousands++;
         }
 
-        if (factorial == 0)
+        if (thousands == 0)
         {
             textNumber.text = "" + Mathf.Ceil(number);
         }
             
-        else if (factorial == 1)
+        else if (thousands == 1)
         {
             textNumber.text = number.ToString("f1") + "K";
         }

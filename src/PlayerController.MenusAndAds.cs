@@ -221,12 +221,12 @@ public partial class PlayerController : MonoBehaviour
        // Scale is captured before tweening, so each cycle returns to the starting scale rather
        // than drifting.
        Vector3 scale = selectEdge.transform.localScale;
-       Sequence fadeSequence = DOTween.Sequence();
-       fadeSequence.Append(selectEdge.transform.DOScale(new Vector3(1.05f, 1.05f, 1f), 0.3f));
-       fadeSequence.Append(selectEdge.transform.DOScale(scale, 0.3f));
+       Sequence pulseSequence = DOTween.Sequence();
+       pulseSequence.Append(selectEdge.transform.DOScale(new Vector3(1.05f, 1.05f, 1f), 0.3f));
+       pulseSequence.Append(selectEdge.transform.DOScale(scale, 0.3f));
        // -1 loops forever. Nothing here kills the sequence, so each call adds another running
        // pulse.
-       fadeSequence.SetLoops(-1);
+       pulseSequence.SetLoops(-1);
    }
    //展示菜单主界面
     private void showMenuPannelAnimation()

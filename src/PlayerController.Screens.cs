@@ -209,7 +209,7 @@ public partial class PlayerController : MonoBehaviour
         {
             gameOverLevelSlider.gameObject.SetActive(true);
             gameOverLevelSlider.minValue = 0;
-            gameOverLevelSlider.maxValue = (float)SaveData.GetInstance().GetLevelReward();
+            gameOverLevelSlider.maxValue = SaveData.GetInstance().GetLevelReward();
 
             gameOverLevelSlider.value = GameData.GetInstance().levelProgress;
             // Rounding up means any nonzero progress shows at least 1%. A maxValue of 0 divides by

@@ -12,13 +12,13 @@ public partial class PlayerController : MonoBehaviour
         if (playerSequence == null)
         {
             playerSequence = DOTween.Sequence();
-            var eoParent = finger.transform.localPosition.x;
+            var fingerX = finger.transform.localPosition.x;
 
             // One cycle is 256 units left over 1.5 s and back over 1.5 s. It loops forever because
             // SetLoops(-1) is set.
             playerSequence.Append(
                 finger.transform.DOLocalMoveX(
-                        eoParent - 256,
+                        fingerX - 256,
                         1.5f
                     )   
                     .SetEase(Ease.Linear)
@@ -26,7 +26,7 @@ public partial class PlayerController : MonoBehaviour
 
             playerSequence.Append(
                 finger.transform.DOLocalMoveX(
-                        eoParent,
+                        fingerX,
                         1.5f
                     )   
                     .SetEase(Ease.Linear)
@@ -45,13 +45,13 @@ public partial class PlayerController : MonoBehaviour
             wheelSequence = DOTween.Sequence();
             bodySequence = DOTween.Sequence();
 
-            var poParent = transform.localPosition.x;
+            var playerX = transform.localPosition.x;
 
             // Append returns the sequence, so this SetEase applies to the whole sequence.
             skinSequence.Append(
                 transform
                     .DOLocalMoveX(
-                        poParent - 0.5f,
+                        playerX - 0.5f,
                         1.5f
                     )
             ).SetEase(Ease.Linear);
@@ -59,7 +59,7 @@ public partial class PlayerController : MonoBehaviour
             skinSequence.Append(
                 transform
                     .DOLocalMoveX(
-                        poParent,
+                        playerX,
                         1.5f
                     )
             ).SetEase(Ease.Linear);

@@ -17,7 +17,7 @@ public class Shadow : MonoBehaviour {
             // A negative (falling) velocity.y raises alpha each frame by velocity.y / 50, e.g. -10
             // adds 0.2.
             render.color = render.color - new Color(255f, 255f, 255f, this.gameObject.GetComponent<Rigidbody2D>().velocity.y / 50f);
-            transform.Find("shadowObj").rotation = new Quaternion(0f, 0f, 0f, 1f);
+            transform.Find("shadowObj").rotation = Quaternion.identity;
             // The shadow is pinned to y -2.7 under the object's x and kept unrotated, whatever the
             // object's rotation.
             transform.Find("shadowObj").position = new Vector3(transform.position.x, -2.7f, 0f);
