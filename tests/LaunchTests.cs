@@ -4,7 +4,7 @@ using Xunit;
 public class LaunchTests : GameTest
 {
     [Fact]
-    public void J1_LaunchShowsTheMenuWithCoinsUpgradesAndPrices()
+    public void LaunchShowsTheMenuWithCoinsUpgradesAndPrices()
     {
         Save.SetCurrentCoins(1500);
         Launch();

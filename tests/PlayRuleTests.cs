@@ -8,7 +8,7 @@ using Xunit;
 using static PlayerController.GameStatus;
 
 /// <summary>
-/// The rules J2 to J9 rest on: the hit, the balls' numbers, looks and cap, shots, coins, the coin
+/// The rules the play jobs rest on: the hit, the balls' numbers, looks and cap, shots, coins, the coin
 /// counter, the records, and what a tap does in each status. Seed 1: the first three balls are
 /// medium; after the first split at fire power 2500, seed 3 brings a large ball and seed 11 an
 /// extra large one.

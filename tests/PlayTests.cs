@@ -6,12 +6,12 @@ using UnityEngine.UI;
 using Xunit;
 using static PlayerController.GameStatus;
 
-/// <summary>One test a job, J2 to J9, each played as the host plays it (seed 1: the first balls are medium).</summary>
+/// <summary>One test a job of play, each played as the host plays it (seed 1: the first balls are medium).</summary>
 public class PlayTests : GameTest
 {
     /// <summary>Page 1 shows at launch; taps 1 and 2 turn to pages 2 and 3; tap 3 starts (tapCount 3).</summary>
     [Fact]
-    public void J2_TutorialPagesTurnByTapsAndTheLastTapStartsTheFirstRun()
+    public void TutorialPagesTurnByTapsAndTheLastTapStartsTheFirstRun()
     {
         Launch(tutorialDone: false);
         Assert.Equal(Tutorial, Player.status);
@@ -32,7 +32,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void J3_ATapOnTheGameAreaStartsARunWithABallFromAnEdgeEvery3Seconds()
+    public void ATapOnTheGameAreaStartsARunWithABallFromAnEdgeEvery3Seconds()
     {
         Launch();
         Do("tap 540 960");
@@ -60,7 +60,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void J4_DraggingMovesThePlayerAndTurnsItsWheelsHoldingFiresWithSoundRecoilAndAura()
+    public void DraggingMovesThePlayerAndTurnsItsWheelsHoldingFiresWithSoundRecoilAndAura()
     {
         Launch();
         Do("tap 540 960", "press 540 300");
@@ -75,7 +75,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void J5_HitsTakeTheirDamageAndScoreThenAMediumBallSplitsInTwoHalvesAndASmallOnePops()
+    public void HitsTakeTheirDamageAndScoreThenAMediumBallSplitsInTwoHalvesAndASmallOnePops()
     {
         Save.SetFirePower(120); // ceil(120 / 50) = 3 a hit
         Launch();
@@ -99,7 +99,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void J6_TheGroundBouncesABallTheEdgeRemovesItAndALowBallShowsItsShadow()
+    public void TheGroundBouncesABallTheEdgeRemovesItAndALowBallShowsItsShadow()
     {
         Launch();
         Do("tap 540 960", "wait 1", "collide Quad Ball_m");
@@ -120,7 +120,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void J7_APoppedBallDropsACoinThatPaysByCoinRateAndFliesToTheCounter()
+    public void APoppedBallDropsACoinThatPaysByCoinRateAndFliesToTheCounter()
     {
         Save.SetCoinsRate(250); // ceil(2.5 + 0.9) = 4 a coin
         Launch();
@@ -136,7 +136,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void J8_AFullLevelBarClearsTheBallsRaisesTheLevelAndATapOnTheScreenStartsTheNext()
+    public void AFullLevelBarClearsTheBallsRaisesTheLevelAndATapOnTheScreenStartsTheNext()
     {
         Launch();
         Do("tap 540 960", "press 540 300", "wait 1", "release", "trigger fire Ball_m");
@@ -162,7 +162,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void J9_ABallOnThePlayerFreezesTheRunCountsTheContinueOfferDownAndShowsTheGameOverScreen()
+    public void ABallOnThePlayerFreezesTheRunCountsTheContinueOfferDownAndShowsTheGameOverScreen()
     {
         Launch();
         Do("tap 540 960", "press 540 300", "wait 1", "release", "trigger fire Ball_m", "trigger fire Ball_s", "trigger Player Ball_s");

@@ -38,7 +38,7 @@ public abstract class ShopGame : GameTest
 public class ShopTests : ShopGame
 {
     [Fact]
-    public void J10_ContinueAdResumesPlayAfterThreeSecondsOfBlinking()
+    public void ContinueAdResumesPlayAfterThreeSecondsOfBlinking()
     {
         Launch();
         LoseRun();
@@ -56,7 +56,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J11_DoubleBonusAdPaysTwiceTheCoinsPickedInTheRun()
+    public void DoubleBonusAdPaysTwiceTheCoinsPickedInTheRun()
     {
         Save.SetCoinsRate(500); // every pop drops a coin, each worth 6
         Launch();
@@ -70,7 +70,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J12_AnUpgradeBoughtWithCoinsRaisesValueAndPrice()
+    public void AnUpgradeBoughtWithCoinsRaisesValueAndPrice()
     {
         Save.SetCurrentCoins(10);
         Launch(adsReady: false);
@@ -82,7 +82,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J13_OfflineEarningsAreShownAndCollected()
+    public void OfflineEarningsAreShownAndCollected()
     {
         Save.SetTimeStamp((Now - 630).ToString());
         Save.SetOfflineEaring(25);
@@ -95,7 +95,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J14_NotificationPaysAFifthOfThePlayerPrice()
+    public void NotificationPaysAFifthOfThePlayerPrice()
     {
         Save.SetPlayerPrice(400);
         Launch();
@@ -107,7 +107,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J15_ANewDayChecksInAndUnlocksItsGoalWithPanelAndBadge()
+    public void ANewDayChecksInAndUnlocksItsGoalWithPanelAndBadge()
     {
         Save.AddCheckedNum(1);
         Save.SetLastCheckin(Today - 1);
@@ -125,7 +125,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J16_BackgroundShopShowsLocksAndPutsOnAnUnlockedOne()
+    public void BackgroundShopShowsLocksAndPutsOnAnUnlockedOne()
     {
         Save.UnlockSkin(4);
         Save.AddLockedSkinNum(1);
@@ -145,7 +145,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J17_PlayerSkinShopUnlocksForThePriceWhichThenDoubles()
+    public void PlayerSkinShopUnlocksForThePriceWhichThenDoubles()
     {
         Save.SetCurrentCoins(120);
         Launch();
@@ -162,7 +162,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J18_TheCodeOpensTheDeveloperPanelAndItsTools()
+    public void TheCodeOpensTheDeveloperPanelAndItsTools()
     {
         Launch();
         Do("click showPlayerSkinButton");
@@ -180,7 +180,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J19_SettingsMenuTurnsSoundAndVibrationOffSavedAndShown()
+    public void SettingsMenuTurnsSoundAndVibrationOffSavedAndShown()
     {
         Launch();
         Do("wait 0.3", "tap 100 1820"); // on the settings button, where the top menu has settled: no run starts
@@ -197,7 +197,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J20_HalloweenGiftAdUnlocksBackground15()
+    public void HalloweenGiftAdUnlocksBackground15()
     {
         Launch();
         Assert.Equal(Today >= 302 && Today <= 311, Shown("HalloweenGift"));
@@ -210,7 +210,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J21_RemoveAdsWaitsForTheStoreAndAPurchaseStopsInterstitials()
+    public void RemoveAdsWaitsForTheStoreAndAPurchaseStopsInterstitials()
     {
         Save.SetNewUser(0); // an old player: interstitials are due after each game over
         Launch();
@@ -231,7 +231,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J22_ClosingTheInterstitialRestartsA15sAutoReturn()
+    public void ClosingTheInterstitialRestartsA15sAutoReturn()
     {
         Save.SetNewUser(0);
         Launch();
@@ -244,7 +244,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J23_QuitPanelAndAndroidMessages()
+    public void QuitPanelAndAndroidMessages()
     {
         Launch();
         Do("click showQuitPanel", "click quitCancelClick");
@@ -259,7 +259,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J24_ClipsPlayAFrameLaterAndSilentlyWhenMuted()
+    public void ClipsPlayAFrameLaterAndSilentlyWhenMuted()
     {
         Save.SetCurrentCoins(20);
         Launch(adsReady: false);
@@ -275,7 +275,7 @@ public class ShopTests : ShopGame
     }
 
     [Fact]
-    public void J25_ThreeCloudsDriftAcrossTheTopAndStartAgain()
+    public void ThreeCloudsDriftAcrossTheTopAndStartAgain()
     {
         Launch();
         GameObject[] clouds = GameObject.FindGameObjectsWithTag("Cloud");
