@@ -311,8 +311,8 @@ public partial class PlayerController : MonoBehaviour
                 // The new level is saved first, so the price is computed for the next purchase.
                 // Price is ceil(6.191 * e^(0.0873 * level)). Level 1 gives 6.191 * 1.0912 ≈ 6.76,
                 // shown as 7; level 10 gives ≈ 14.82, shown as 15.
-                double a = 6.191 * System.Math.Exp(0.0873 * lvl);
-                SaveData.GetInstance().SetFireSpeedPrice((float)System.Math.Ceiling(a));
+                double nextPrice = 6.191 * System.Math.Exp(0.0873 * lvl);
+                SaveData.GetInstance().SetFireSpeedPrice((float)System.Math.Ceiling(nextPrice));
             }
 
             upgradePrice();
@@ -346,8 +346,8 @@ public partial class PlayerController : MonoBehaviour
 
                 // Power goes up in steps of 10%, so percent / 10 is the step count and the curve
                 // matches fire speed. 10% costs 7 and 100% costs 15.
-                double a = 6.191 * System.Math.Exp(0.0873 * percent / 10);
-                SaveData.GetInstance().SetFirePowerPrice((float)System.Math.Ceiling(a));
+                double nextPrice = 6.191 * System.Math.Exp(0.0873 * percent / 10);
+                SaveData.GetInstance().SetFirePowerPrice((float)System.Math.Ceiling(nextPrice));
             }
 
             upgradePrice();
@@ -380,8 +380,8 @@ public partial class PlayerController : MonoBehaviour
                 SaveData.GetInstance().SetCurrentCoins(goald);
 
                 // This uses the same per-10% step curve as fire power. 10% costs 7.
-                double a = 6.191 * System.Math.Exp(0.0873 * percent / 10);
-                SaveData.GetInstance().SetCoinsRatePrice((float)System.Math.Ceiling(a));
+                double nextPrice = 6.191 * System.Math.Exp(0.0873 * percent / 10);
+                SaveData.GetInstance().SetCoinsRatePrice((float)System.Math.Ceiling(nextPrice));
             }
 
             upgradePrice();
@@ -414,8 +414,8 @@ public partial class PlayerController : MonoBehaviour
                 SaveData.GetInstance().SetCurrentCoins(goald);
 
                 // This uses the same per-10% step curve as fire power. 10% costs 7.
-                double a = 6.191 * System.Math.Exp(0.0873 * percent / 10);
-                SaveData.GetInstance().SetOfflineEaringPrice((float)System.Math.Ceiling(a));
+                double nextPrice = 6.191 * System.Math.Exp(0.0873 * percent / 10);
+                SaveData.GetInstance().SetOfflineEaringPrice((float)System.Math.Ceiling(nextPrice));
             }
 
             upgradePrice();
