@@ -10,7 +10,7 @@ public class BoundryController : MonoBehaviour
 
 	void OnTriggerEnter2D(Collider2D coll)
 	{
-		Vector3 _posion = coll.gameObject.transform.position;
+		Vector3 _position = coll.gameObject.transform.position;
 		if (coll.gameObject.tag == "fire")
 		{
 
@@ -265,17 +265,17 @@ public class BoundryController : MonoBehaviour
 					// Two hits on the same ball in one frame share a position, so comparing with
 					// the last stored position keeps coins and level progress from being granted
 					// twice.
-					if (GameData.GetInstance().posion != _posion)
+					if (GameData.GetInstance().lastPopPosition != _position)
 					{
-						player.GetComponent<PlayerController>().SpawnCoins(_posion);
+						player.GetComponent<PlayerController>().SpawnCoins(_position);
 						if (GameData.GetInstance().levelUIEnabled)
 						{
 							player.GetComponent<PlayerController>().UpdateLevelProgress();
 						}
-						GameData.GetInstance().posion = _posion;
+						GameData.GetInstance().lastPopPosition = _position;
 					}
 
-					ParticleManager.Instance.CreateParticle(_posion, 0);
+					ParticleManager.Instance.CreateParticle(_position, 0);
 
 					AudioManager.Instance.PlayExploreAudio();
 				}
@@ -301,16 +301,16 @@ public class BoundryController : MonoBehaviour
 
 					// The split position check likewise keeps one burst from spawning two sets of
 					// smaller balls.
-					if (coll.gameObject != null && GameData.GetInstance().splitPosion != _posion)
+					if (coll.gameObject != null && GameData.GetInstance().lastSplitPosition != _position)
 					{
-						player.GetComponent<PlayerController>().StartSeparateBalls(_text, _posion, _type);
-						GameData.GetInstance().splitPosion = _posion;
+						player.GetComponent<PlayerController>().StartSeparateBalls(_text, _position, _type);
+						GameData.GetInstance().lastSplitPosition = _position;
 						Destroy(coll.gameObject);
 					}
 					//カウント処理
 					GameData.GetInstance().destroycount++;
 					SaveData.GetInstance().AddBlastBallNum(1);
-					ParticleManager.Instance.CreateParticle(_posion, _type);
+					ParticleManager.Instance.CreateParticle(_position, _type);
 
 					AudioManager.Instance.PlayExploreAudio();
 				}

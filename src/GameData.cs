@@ -59,6 +59,6 @@ public class GameData
 	public bool androidBridge;
 	public bool isOpenAds;
 	public bool holded;
-	public Vector3 posion;
-	public Vector3 splitPosion;
+	public Vector3 lastPopPosition;
+	public Vector3 lastSplitPosition;
 }
