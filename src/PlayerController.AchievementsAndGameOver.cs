@@ -268,9 +268,9 @@ if (coll.gameObject.tag == "Coin_y" && coll.gameObject.name != "added")
         // Runs once per GameOver, so today's count grows by one per ended run.
         GameData.GetInstance().todayPlayedGames++;
 
-        GameObject[] coinsObjs = GameObject.FindGameObjectsWithTag("Coin_y");
+        GameObject[] coins = GameObject.FindGameObjectsWithTag("Coin_y");
 
-        foreach(GameObject coinObj in coinsObjs) {
+        foreach(GameObject coinObj in coins) {
             // Coins are restarted right after the global pause so they keep animating through the
             // freeze. The value -1 leaves their delay unchanged.
             DOTween.Restart(coinObj.transform, true, -1);
